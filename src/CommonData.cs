@@ -336,6 +336,7 @@ public class CommonData : MonoBehaviour
 				foreach(string listApp in arrayAppList){
 						CrossPromoList.Add(ConvertCrossPromoType (int.Parse (listApp)));
 				}
+				CrossPromoTypeValue = CrossPromoList[0];
 		}
 
 		/// <summary>

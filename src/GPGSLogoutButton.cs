@@ -8,8 +8,8 @@ public class GPGSLogoutButton : MonoBehaviour {
 	
 	private void loadGPGSAuth () {
 		// Sign-in is attempted only while IsInit is false.
-		if (!GooglePlayManager.Instance.IsInit) {
-			GooglePlayManager.Instance.Authenticate (displayGPGSLogoutButton);
+		if (!GPGSManager.Instance.IsInit) {
+			GPGSManager.Instance.Authenticate (displayGPGSLogoutButton);
 		}
 	}
 	
@@ -56,6 +56,6 @@ public class GPGSLogoutButton : MonoBehaviour {
 		if (GPGSManager.Instance.Authenticated)
 			OnSignOut ();
 		else
-			GooglePlayManager.Instance.Authenticate (displayGPGSLogoutButton);
+			GPGSManager.Instance.Authenticate (displayGPGSLogoutButton);
 	}
 }

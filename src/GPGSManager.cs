@@ -37,7 +37,7 @@ public class GPGSManager
 			Social.localUser.Authenticate((bool success) => {
 				Debug.Log("PlayGamesPlatform login: " + success);
 				if (success) {
-					mAuthenticating = true;
+					mAuthenticating = false;
 					callback();
 				} else {
 					callback();

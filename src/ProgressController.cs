@@ -95,7 +95,7 @@ public class ProgressController : MonoBehaviour
 				
 				// The sprite chosen for each attribute is one step off from the attribute name,
 				// and FIRE keeps the prefab's default sprite.
-				switch (data.Attribute) {
+				switch ((CommonData.SKILL_CATEGORY)data.Attribute) {
 				case CommonData.SKILL_CATEGORY.FIRE:
 					break;
 					

@@ -1,0 +1,106 @@
+// The host: registers the scenes and prefabs the engine would load from its assets, plays the
+// named scene and reads typed commands (click, press, key, wait, dump, quit), one a line.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+	public static void RegisterAll ()
+	{
+		LayerMask.Define ("Damage (Player)", "Damage (Enemy)");
+		TitleScene.Register ();
+	}
+
+	public static int Main (string[] args)
+	{
+		Console.OutputEncoding = new UTF8Encoding (false);
+		SceneKit.Debug = args.Contains ("--debug");
+		RegisterAll ();
+		Application.LoadLevel (args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "Title");
+		string line;
+		while (!Application.quitRequested && (line = Console.ReadLine ()) != null) {
+			if (!Command (line.Trim ())) break;
+		}
+		PlayerPrefs.Save ();
+		return 0;
+	}
+
+	/// <summary>Runs one typed command; false for quit.</summary>
+	public static bool Command (string line)
+	{
+		var parts = line.Split (new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts [1].Trim () : "";
+		switch (parts [0]) {
+		case "":
+			break;
+		case "click":
+			Click (arg);
+			break;
+		case "press":
+			GUI.Press (arg);
+			Engine.Step ();
+			break;
+		case "key":
+			if (arg != "escape") { Console.WriteLine ("Unknown key: " + arg); break; }
+			Input.PressKey (KeyCode.Escape);
+			Engine.Step ();
+			break;
+		case "wait":
+			float seconds;
+			if (float.TryParse (arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Engine.Run (seconds);
+			else Console.WriteLine ("wait needs seconds");
+			break;
+		case "dump":
+			foreach (var root in arg == "" ? Engine.Roots : new[] { GameObject.Find (arg) })
+				if (root == null) Console.WriteLine ("No active object at " + arg);
+				else Dump (root.transform, 0);
+			break;
+		case "quit":
+			return false;
+		default:
+			Console.WriteLine ("Commands: click PATH [X Y] | press LABEL | key escape | wait SECONDS | dump [PATH] | quit");
+			break;
+		}
+		return true;
+	}
+
+	static void Click (string arg)
+	{
+		var words = arg.Split (' ');
+		float x = 0, y = 0;
+		string path = arg;
+		if (words.Length >= 3 && float.TryParse (words [words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+		    && float.TryParse (words [words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+			path = string.Join (" ", words.Take (words.Length - 2).ToArray ());
+		var go = GameObject.Find (path);
+		if (go == null) { Console.WriteLine ("No active object at " + path); return; }
+		Engine.Step (() => UICamera.Click (go, new Vector2 (x, y)));
+	}
+
+	/// <summary>One line an object: name, inactive mark, sprite, text and what is switched off or playing.</summary>
+	public static void Dump (Transform t, int depth)
+	{
+		var sb = new StringBuilder (new string (' ', depth * 2) + t.name);
+		if (!t.gameObject.activeSelf) sb.Append (" (inactive)");
+		foreach (var c in t.GetComponents<Component> ()) {
+			var sprite = c as UISprite;
+			if (sprite != null) sb.Append (" sprite=" + sprite.spriteName);
+			var label = c as UILabel;
+			if (label != null) sb.Append (" text=\"" + label.text + "\"");
+			var text = c as UnityEngine.UI.Text;
+			if (text != null) sb.Append (" text=\"" + text.text.Replace ("\n", "\\n") + "\"");
+			var b = c as Behaviour;
+			if (b != null && !b.enabled) sb.Append (" [" + c.GetType ().Name + " off]");
+			var audio = c as AudioSource;
+			if (audio != null && audio.isPlaying) sb.Append (" playing=" + audio.clip.name);
+			var ps = c as ParticleSystem;
+			if (ps != null && ps.isPlaying) sb.Append (" [particles playing]");
+		}
+		if (t.localPosition != Vector3.zero) sb.Append (" at " + t.localPosition);
+		Console.WriteLine (sb);
+		foreach (Transform child in t) Dump (child, depth + 1);
+	}
+}

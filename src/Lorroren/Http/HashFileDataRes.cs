@@ -1,0 +1,12 @@
+namespace Lorroren.Http
+{
+	public class HashFileDataRes
+	{
+		public string text;
+
+		public HashFileDataRes(string text)
+		{
+			this.text = text;
+		}
+	}
+}

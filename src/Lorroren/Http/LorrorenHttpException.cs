@@ -1,0 +1,11 @@
+using System;
+
+namespace Lorroren.Http
+{
+	public class LorrorenHttpException : Exception
+	{
+		public LorrorenHttpException(string message) : base(message)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Lorroren.Http
+{
+	/// <summary>
+	/// Base of the request bodies an IProtocol serializes.
+	/// </summary>
+	public class ReqBase
+	{
+	}
+}

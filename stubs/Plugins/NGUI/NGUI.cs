@@ -1,0 +1,178 @@
+// Stand-in for the NGUI plug-in: widgets and sprites keep their state (sprite name, depth, colour,
+// size) and draw nothing; buttons run their onClick delegates when clicked and enabled; UICamera
+// routes a click or drag to the touched object or to fallThrough; grids lay out, scroll views
+// report the page they stop on, and tweens run over game time.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback ();
+	readonly Callback callback;
+	readonly MonoBehaviour target;
+	readonly string methodName;
+	public EventDelegate (Callback call) { callback = call; }
+	/// <summary>A method of a component by name, as NGUI's inspector wires a button.</summary>
+	public EventDelegate (MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+	public bool Execute ()
+	{
+		if (callback != null) { callback (); return true; }
+		if (!target) return false;
+		var m = target.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		if (m == null) { Debug.LogError ("EventDelegate: " + target.GetType ().Name + "." + methodName + " not found"); return false; }
+		m.Invoke (target, null);
+		return true;
+	}
+	public static EventDelegate Add (List<EventDelegate> list, Callback callback)
+	{
+		var d = new EventDelegate (callback);
+		list.Add (d);
+		return d;
+	}
+	public static void Set (List<EventDelegate> list, Callback callback) { list.Clear (); Add (list, callback); }
+	public static void Execute (List<EventDelegate> list) { foreach (var d in list.ToArray ()) d.Execute (); }
+}
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+	public int depth, width = 100, height = 100;
+	public float alpha { get { return color.a; } set { color.a = value; } }
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName;
+}
+
+public class UILabel : UIWidget
+{
+	public string text = "";
+}
+
+public class UIButton : MonoBehaviour
+{
+	public static UIButton current;
+	public List<EventDelegate> onClick = new List<EventDelegate> ();
+	public Color defaultColor = Color.white;
+	string normal;
+	/// <summary>The sprite shown in the normal state; setting it shows it.</summary>
+	public string normalSprite {
+		get { return normal; }
+		set { normal = value; var s = GetComponent<UISprite> (); if (s != null) s.spriteName = value; }
+	}
+	public bool isEnabled { get { return enabled; } set { enabled = value; } }
+
+	void OnClick ()
+	{
+		if (!enabled) return;
+		current = this;
+		EventDelegate.Execute (onClick);
+		current = null;
+	}
+}
+
+public class UICamera : MonoBehaviour
+{
+	public class MouseOrTouch
+	{
+		public GameObject current, pressed;
+		public Vector2 pos, delta;
+	}
+	public static GameObject fallThrough;
+	public static MouseOrTouch currentTouch = new MouseOrTouch ();
+	public static int currentTouchID = -1;
+
+	/// <summary>A touch at pos on go (or, when none, on fallThrough): the object gets OnClick.</summary>
+	public static void Click (GameObject go, Vector2 pos)
+	{
+		currentTouchID = 0;
+		currentTouch = new MouseOrTouch { current = go, pressed = go, pos = pos };
+		Input.mousePosition = pos;
+		var target = go ?? fallThrough;
+		if (target) target.SendMessage ("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		currentTouchID = -1;
+	}
+
+	/// <summary>A drag by delta over go (or fallThrough): OnDrag, then OnDrop on the object under it.</summary>
+	public static void Drag (GameObject go, Vector2 delta)
+	{
+		currentTouchID = 0;
+		currentTouch = new MouseOrTouch { current = go, pressed = go, delta = delta };
+		var target = go ?? fallThrough;
+		if (target) target.SendMessage ("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		currentTouchID = -1;
+	}
+}
+
+public class UIGrid : MonoBehaviour
+{
+	public float cellWidth = 200f, cellHeight = 200f;
+	public bool horizontal = true;
+	public void AddChild (Transform t)
+	{
+		t.parent = transform;
+		Reposition ();
+	}
+	/// <summary>Lays the children out in a row (or column), one cell apart.</summary>
+	public void Reposition ()
+	{
+		int i = 0;
+		foreach (Transform child in transform)
+			if (child.gameObject.activeSelf) child.localPosition = horizontal ? new Vector3 (cellWidth * i++, 0, 0) : new Vector3 (0, -cellHeight * i++, 0);
+	}
+}
+
+public class UICenterOnChild : MonoBehaviour
+{
+	public GameObject centeredObject { get; private set; }
+	void Start () { if (centeredObject == null && transform.childCount > 0) centeredObject = transform.GetChild (0).gameObject; }
+	/// <summary>Centres the scroll view on target; when it stops there the scroll view says so.</summary>
+	public void CenterOn (Transform target)
+	{
+		centeredObject = target == null ? null : target.gameObject;
+		var view = GetComponentInParent<UIScrollView> ();
+		if (view != null && view.onStoppedMoving != null) view.onStoppedMoving ();
+	}
+}
+
+public class UIScrollView : MonoBehaviour
+{
+	public delegate void OnDragNotification ();
+	public OnDragNotification onStoppedMoving;
+	public UICenterOnChild centerOnChild { get { return GetComponentInChildren<UICenterOnChild> (true); } }
+}
+
+/// <summary>Base of NGUI's tweens: from → to over duration while enabled.</summary>
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+	float factor;
+	bool forward = true;
+	public void Play () { Play (true); }
+	public void Play (bool playForward) { forward = playForward; enabled = true; }
+	public void PlayForward () { Play (true); }
+	public void ResetToBeginning () { factor = forward ? 0 : 1; Apply (factor); }
+	void Update ()
+	{
+		factor = Mathf.Clamp01 (factor + (forward ? 1 : -1) * Time.deltaTime / Math.Max (duration, 1e-4f));
+		Apply (factor);
+		if (factor == (forward ? 1 : 0)) enabled = false;
+	}
+	protected abstract void Apply (float f);
+}
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f, to = 1f;
+	protected override void Apply (float f) { var w = GetComponent<UIWidget> (); if (w != null) w.alpha = Mathf.Lerp (from, to, f); }
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one, to = Vector3.one;
+	protected override void Apply (float f) { transform.localScale = Vector3.Lerp (from, to, f); }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the Unity engine's WWW and WWWForm: a real HTTP request on a worker thread
+// (GET, or POST when there is a body), through the proxy named by http_proxy if set.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>> ();
+		public void AddField (string name, string value) { fields.Add (new KeyValuePair<string, string> (name, value)); }
+		public void AddField (string name, int value) { AddField (name, value.ToString ()); }
+		public System.Collections.Hashtable headers { get { return new System.Collections.Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+		public byte[] data {
+			get {
+				var parts = new List<string> ();
+				foreach (var f in fields) parts.Add (Uri.EscapeDataString (f.Key) + "=" + Uri.EscapeDataString (f.Value));
+				return Encoding.UTF8.GetBytes (string.Join ("&", parts.ToArray ()));
+			}
+		}
+	}
+
+	public class WWW : IDisposable
+	{
+		volatile bool done;
+		volatile float received;
+		byte[] body;
+		string err;
+		Dictionary<string, string> response = new Dictionary<string, string> ();
+		HttpWebRequest request;
+		public string url { get; private set; }
+
+		public WWW (string url) : this (url, (byte[])null, null) { }
+		public WWW (string url, byte[] postData) : this (url, postData, null) { }
+		public WWW (string url, WWWForm form) : this (url, form.data, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }) { }
+		public WWW (string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			Interlocked.Increment (ref Engine.inflight);
+			var worker = new Thread (() => Fetch (postData, headers)) { IsBackground = true };
+			worker.Start ();
+		}
+
+		void Fetch (byte[] postData, Dictionary<string, string> headers)
+		{
+			try {
+				request = (HttpWebRequest)WebRequest.Create (url);
+				request.Method = postData == null ? "GET" : "POST";
+				request.Timeout = 60000;
+				if (headers != null)
+					foreach (var h in headers) {
+						if (h.Key == "Content-Type") request.ContentType = h.Value;
+						else if (h.Key == "User-Agent") request.UserAgent = h.Value;
+						else request.Headers [h.Key] = h.Value;
+					}
+				if (postData != null) {
+					if (request.ContentType == null) request.ContentType = "application/x-www-form-urlencoded";
+					using (var s = request.GetRequestStream ()) s.Write (postData, 0, postData.Length);
+				}
+				using (var r = (HttpWebResponse)request.GetResponse ()) Read (r);
+			} catch (WebException e) {
+				var r = e.Response as HttpWebResponse;
+				if (r != null) {
+					err = (int)r.StatusCode + " " + r.StatusDescription;
+					Read (r);
+				} else err = e.Message;
+			} catch (Exception e) {
+				err = e.Message;
+			} finally {
+				if (!done) { done = true; Interlocked.Decrement (ref Engine.inflight); }
+			}
+		}
+
+		void Read (HttpWebResponse r)
+		{
+			foreach (string k in r.Headers.AllKeys) response [k.ToUpperInvariant ()] = r.Headers [k];
+			response ["STATUS"] = "HTTP/1.1 " + (int)r.StatusCode + " " + r.StatusDescription;
+			var ms = new MemoryStream ();
+			using (var s = r.GetResponseStream ()) {
+				var buf = new byte[8192];
+				int n;
+				long total = r.ContentLength;
+				while ((n = s.Read (buf, 0, buf.Length)) > 0) {
+					ms.Write (buf, 0, n);
+					received = total > 0 ? (float)ms.Length / total : 0.5f;
+				}
+			}
+			body = ms.ToArray ();
+		}
+
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : received; } }
+		public float uploadProgress { get { return done ? 1f : 0f; } }
+		public string error { get { return done ? err : null; } }
+		public byte[] bytes { get { return done && body != null ? body : new byte[0]; } }
+		public string text { get { return Encoding.UTF8.GetString (bytes); } }
+		public Dictionary<string, string> responseHeaders { get { return done ? response : new Dictionary<string, string> (); } }
+		public Texture2D texture { get { var t = new Texture2D (1, 1); t.LoadImage (bytes); return t; } }
+		public static string EscapeURL (string s) { return Uri.EscapeDataString (s); }
+		public void Dispose ()
+		{
+			if (!done && request != null) try { request.Abort (); } catch (Exception) { }
+		}
+	}
+}
