@@ -8,10 +8,14 @@ using UnityEngine;
 
 public static class Program
 {
+	/// <summary>Registers every scene class of the host (a static class named *Scene with Register()).</summary>
 	public static void RegisterAll ()
 	{
 		LayerMask.Define ("Damage (Player)", "Damage (Enemy)");
-		TitleScene.Register ();
+		foreach (var type in typeof(Program).Assembly.GetTypes ().Where (t => t.Name.EndsWith ("Scene")).OrderBy (t => t.Name)) {
+			var register = type.GetMethod ("Register", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+			if (register != null) register.Invoke (null, null);
+		}
 	}
 
 	public static int Main (string[] args)
