@@ -60,6 +60,12 @@ namespace UnityEngine
 		public static void RegisterScene (string name, Action builder) { scenes [name] = builder; }
 		public static void RegisterAsset (string path, Func<Object> builder) { assetBuilders [path] = builder; assets.Remove (path); }
 		public static bool HasScene (string name) { return scenes.ContainsKey (name); }
+		/// <summary>Builds a prefab asset outside Resources (what an inspector field references): not in the scene.</summary>
+		public static T Asset<T> (Func<T> builder) where T : Object
+		{
+			assetMode++;
+			try { return builder (); } finally { assetMode--; }
+		}
 
 		internal static Object LoadAsset (string path)
 		{
@@ -76,7 +82,12 @@ namespace UnityEngine
 		/// <summary>Builds a scene now; additive keeps what is loaded. Loads asked for while building follow at once.</summary>
 		public static void LoadScene (string name, bool additive)
 		{
-			if (inFrame) { pendingLoads.Add (new KeyValuePair<string, bool> (name, additive)); return; }
+			if (inFrame) {
+				// one pending scene change at a time: a later request in the frame replaces it
+				if (!additive) pendingLoads.RemoveAll (l => !l.Value);
+				pendingLoads.Add (new KeyValuePair<string, bool> (name, additive));
+				return;
+			}
 			Action builder;
 			if (!scenes.TryGetValue (name, out builder)) {
 				Debug.LogError ("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
@@ -117,7 +128,7 @@ namespace UnityEngine
 			while (pendingAwake.Count > 0) {
 				var list = pendingAwake.ToArray ();
 				pendingAwake.Clear ();
-				foreach (var c in list) if (c && c.gameObject.activeInHierarchy) Wake (c as Behaviour);
+				foreach (var c in list) if (c && c.gameObject.activeInHierarchy) Wake (c);
 			}
 		}
 
@@ -125,12 +136,14 @@ namespace UnityEngine
 		{
 			if (c.gameObject.asset) return;
 			if (buildDepth > 0) pendingAwake.Add (c);
-			else if (c.gameObject.activeInHierarchy) Wake (c as Behaviour);
+			else if (c.gameObject.activeInHierarchy) Wake (c);
 		}
 
-		static void Wake (Behaviour b)
+		static void Wake (Component c)
 		{
-			if (b == null || b.awoken) return;
+			var b = c as Behaviour;
+			if (b == null) { c.OnActivation (true); return; } // a particle system plays on awake
+			if (b.awoken) return;
 			b.awoken = true;
 			Call (b, "Awake", null, false);
 			if (b.isEnabled && b && b.gameObject.activeInHierarchy) {

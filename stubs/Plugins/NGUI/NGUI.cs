@@ -21,9 +21,10 @@ public class EventDelegate
 	{
 		if (callback != null) { callback (); return true; }
 		if (!target) return false;
-		var m = target.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		// a method whose parameters are all optional gets their defaults
+		var m = target.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault (x => x.Name == methodName && x.GetParameters ().All (p => p.IsOptional));
 		if (m == null) { Debug.LogError ("EventDelegate: " + target.GetType ().Name + "." + methodName + " not found"); return false; }
-		m.Invoke (target, null);
+		m.Invoke (target, m.GetParameters ().Select (p => p.DefaultValue).ToArray ());
 		return true;
 	}
 	public static EventDelegate Add (List<EventDelegate> list, Callback callback)
@@ -175,4 +176,12 @@ public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one, to = Vector3.one;
 	protected override void Apply (float f) { transform.localScale = Vector3.Lerp (from, to, f); }
+}
+
+/// <summary>Sets its target active (or inactive) when its object is clicked.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+	void OnClick () { if (target != null) target.SetActive (state); }
 }
