@@ -10,6 +10,7 @@ public class ObjectPool : MonoBehaviour
 {
 	private static ObjectPool _instance;
 	private Dictionary<GameObject, List<GameObject>> pool = new Dictionary<GameObject, List<GameObject>> ();
+	private Dictionary<GameObject, int> taken = new Dictionary<GameObject, int> ();
 
 	public static ObjectPool instance {
 		get {
@@ -29,6 +30,7 @@ public class ObjectPool : MonoBehaviour
 		list.RemoveAll (go => go == null);
 		foreach (GameObject go in list) {
 			if (!go.activeSelf) {
+				taken [go] = Taken (go) + 1;
 				go.transform.position = position;
 				go.transform.rotation = rotation;
 				go.SetActive (true);
@@ -36,6 +38,8 @@ public class ObjectPool : MonoBehaviour
 			}
 		}
 		GameObject obj = (GameObject)Instantiate (prefab, position, rotation);
+		// kept under the pool until a caller moves it (an enemy's first initialize reads its parent)
+		obj.transform.parent = transform;
 		list.Add (obj);
 		return obj;
 	}
@@ -50,10 +54,19 @@ public class ObjectPool : MonoBehaviour
 		StartCoroutine (releaseLater (go, delay));
 	}
 
+	int Taken (GameObject go)
+	{
+		int n;
+		taken.TryGetValue (go, out n);
+		return n;
+	}
+
 	IEnumerator releaseLater (GameObject go, float delay)
 	{
+		int n = Taken (go);
 		yield return new WaitForSeconds (delay);
-		if (go != null) {
+		// a copy released meanwhile and taken again is not this request's any more
+		if (go != null && Taken (go) == n) {
 			ReleaseGameObject (go);
 		}
 	}

@@ -135,6 +135,8 @@ namespace UnityEngine
 		[NonSerialized] float stateTime;
 		public float speed = 1f;
 		public bool applyRootMotion;
+		/// <summary>Switched off (or its object deactivated), it goes back to the default state and parameters.</summary>
+		internal override void OnActivation (bool on) { if (!on) { current = null; stateTime = 0; values.Clear (); triggers.Clear (); } }
 
 		public RuntimeAnimatorController runtimeAnimatorController {
 			get { return controller; }

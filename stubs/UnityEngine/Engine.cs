@@ -167,6 +167,7 @@ namespace UnityEngine
 
 		internal static void ApplyActivation (List<KeyValuePair<GameObject, bool>> before)
 		{
+			Physics.Changed ();
 			foreach (var pair in before) {
 				var go = pair.Key;
 				bool now = go.activeInHierarchy;
@@ -358,6 +359,7 @@ namespace UnityEngine
 		internal static void DestroyNow (Object obj)
 		{
 			if (Object.IsNull (obj)) return;
+			Physics.Changed ();
 			var go = obj as GameObject;
 			var comp = obj as Component;
 			if (go != null) {

@@ -13,7 +13,9 @@ namespace UnityEngine
 
 	public abstract class Collider : Component
 	{
-		public bool enabled = true;
+		protected Collider () { Physics.registry.Add (this); Physics.Changed (); }
+		bool on = true;
+		public bool enabled { get { return on; } set { on = value; Physics.Changed (); } }
 		public bool isTrigger;
 		public Vector3 center;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody> (); } }
@@ -21,7 +23,7 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds (transform.TransformPoint (center), Vector3.Scale (LocalSize, Abs (transform.lossyScale))); } }
 		internal abstract Vector3 LocalSize { get; }
 		static Vector3 Abs (Vector3 v) { return new Vector3 (Math.Abs (v.x), Math.Abs (v.y), Math.Abs (v.z)); }
-		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal bool Live { get { return on && !destroyed && gameObject.activeInHierarchy; } }
 	}
 
 	public class BoxCollider : Collider
@@ -54,6 +56,7 @@ namespace UnityEngine
 		/// <summary>Moves by motion; a fall stops on the top of a solid collider below.</summary>
 		public CollisionFlags Move (Vector3 motion)
 		{
+			if (!enabled) return CollisionFlags.None; // the engine moves no switched-off controller
 			Vector3 start = transform.position;
 			transform.position = start + motion;
 			isGrounded = false;
@@ -81,7 +84,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		Vector3 v;
+		/// <summary>Setting it wakes the body, as the engine does.</summary>
+		public Vector3 velocity { get { return v; } set { v = value; sleeping = false; } }
+		public Vector3 angularVelocity;
 		public float mass = 1, drag, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic, detectCollisions = true;
 		public RigidbodyConstraints constraints;
@@ -106,9 +112,9 @@ namespace UnityEngine
 			if (cc != null && cc.enabled) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Math.Max (0, 1 - drag * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 			Vector3 move = velocity * dt;
 			transform.position += move;
 			var own = GetComponents<Collider> ().FirstOrDefault (c => c.Live && !c.isTrigger);
@@ -167,15 +173,26 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
 		public const int DefaultRaycastLayers = ~4;
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>> ();
-		internal static void ResetState () { touching.Clear (); gravity = new Vector3 (0, -9.81f, 0); }
-
-		internal static IEnumerable<Collider> All ()
+		/// <summary>Every collider made, in creation order (destroyed ones dropped each step).</summary>
+		internal static readonly List<Collider> registry = new List<Collider> ();
+		internal static void ResetState () { touching.Clear (); registry.Clear (); Changed (); gravity = new Vector3 (0, -9.81f, 0); }
+		static int version, syncFrame = -1, syncVersion;
+		static Collider[] live = new Collider[0];
+		static Bounds[] boxes = new Bounds[0];
+		/// <summary>A collider or an object was switched, added or destroyed: the next query syncs.</summary>
+		internal static void Changed () { version++; }
+		/// <summary>The live colliders and their boxes, synced at each step and after each change; a
+		/// transform moved in between shows at the next sync, as with the engine's transform sync.</summary>
+		static void Sync ()
 		{
-			foreach (var go in Engine.objects.ToArray ())
-				if (go.activeInHierarchy)
-					foreach (var c in go.components.OfType<Collider> ().ToArray ())
-						if (c.Live) yield return c;
+			if (syncFrame == Engine.frameCount && syncVersion == version) return;
+			syncFrame = Engine.frameCount;
+			syncVersion = version;
+			live = registry.Where (c => c.Live).ToArray ();
+			boxes = live.Select (c => c.bounds).ToArray ();
 		}
+
+		internal static IEnumerable<Collider> All () { Sync (); return live; }
 		internal static IEnumerable<Collider> Solids (Collider self)
 		{
 			return All ().Where (c => !c.isTrigger && c.gameObject != self.gameObject && !(c is CharacterController) && c.GetComponent<Rigidbody> () == null);
@@ -194,9 +211,13 @@ namespace UnityEngine
 			hit = new RaycastHit ();
 			float best = maxDistance;
 			bool found = false;
-			foreach (var c in All ()) {
+			Sync ();
+			Collider[] cs = live;
+			Bounds[] bs = boxes;
+			for (int i = 0; i < cs.Length; i++) {
+				Collider c = cs [i];
 				if ((layerMask & 1 << c.gameObject.layer) == 0) continue;
-				Bounds b = c.bounds;
+				Bounds b = bs [i];
 				float d;
 				if (b.Contains (ray.origin) || !b.IntersectRay (ray, out d) || d > best) continue;
 				best = d;
@@ -209,15 +230,19 @@ namespace UnityEngine
 		/// <summary>One physics step: bodies move, then trigger pairs get Enter/Stay/Exit.</summary>
 		internal static void Simulate (float dt)
 		{
+			registry.RemoveAll (c => c.destroyed);
 			foreach (var go in Engine.objects.ToArray ())
 				foreach (var rb in go.components.OfType<Rigidbody> ().ToArray ()) rb.Simulate (dt);
-			var live = All ().ToList ();
+			Changed ();
+			Sync ();
+			Collider[] cs = live;
+			Bounds[] bs = boxes;
 			var now = new HashSet<KeyValuePair<Collider, Collider>> ();
-			for (int i = 0; i < live.Count; i++)
-				for (int j = i + 1; j < live.Count; j++) {
-					Collider a = live [i], b = live [j];
-					if (!a.isTrigger && !b.isTrigger || a.transform.root == b.transform.root && a.gameObject == b.gameObject) continue;
-					if (a.bounds.Intersects (b.bounds)) now.Add (new KeyValuePair<Collider, Collider> (a, b));
+			for (int i = 0; i < cs.Length; i++)
+				for (int j = i + 1; j < cs.Length; j++) {
+					Collider a = cs [i], b = cs [j];
+					if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject) continue;
+					if (bs [i].Intersects (bs [j])) now.Add (new KeyValuePair<Collider, Collider> (a, b));
 				}
 			foreach (var p in now) Send (p, touching.Contains (p) ? "OnTriggerStay" : "OnTriggerEnter");
 			foreach (var p in touching.Where (p => !now.Contains (p)).ToArray ())

@@ -1,0 +1,195 @@
+// The battle's prefabs under the Resources paths the scripts load (player, weapon, enemies, effects,
+// coin and stones, counters, cursors) and the animator controllers they play. Stats are inspector values.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class BattlePrefabs
+{
+	const string P = "TeamBresources/Prefab/";
+
+	public static void Register ()
+	{
+		Engine.RegisterAsset (P + "Player/PlayerCharacter", Player);
+		// slime, turtle, wakeman, slug, oni: HP, ATTACK, DEFENCE, DROP_COIN
+		int[,] stats = { { 20, 5, 0, 2 }, { 30, 5, 3, 3 }, { 25, 7, 1, 4 }, { 15, 4, 0, 5 }, { 40, 8, 2, 8 } };
+		for (int i = 0; i < 5; i++) {
+			int type = i, hp = stats [i, 0], attack = stats [i, 1], defence = stats [i, 2], coin = stats [i, 3];
+			Engine.RegisterAsset (P + "Enemy/30_mod_en0" + i + "_000", () => Enemy (type, hp, attack, defence, coin));
+		}
+		Engine.RegisterAsset (P + "Weapon/W001", () => Weapon ("W001", "Damage (Player)", 3f));
+		foreach (var name in new[] { "30_eff_N_hit_base01", "30_eff_N_hit_base02", "30_eff_N_dmage01", "30_eff_N_dmage02",
+			"30_eff_N_enemybreak01", "30_eff_N_enemybreak02", "eff_item_get", "UIEffect/WarpZoneEffect", "UIEffect/FuttobiSmoke" }) {
+			string n = name;
+			Engine.RegisterAsset (P + "Effect/" + n, () => Particles (n.Split ('/').Last (), null));
+		}
+		Engine.RegisterAsset (P + "Effect/RangeAttackSphereCollider", () => {
+			var go = SceneKit.Obj ("RangeAttackSphereCollider");
+			go.Add<SphereCollider> (c => c.isTrigger = true);
+			go.Add<Rigidbody> (r => r.useGravity = false);
+			go.Add<RangeAttackController> ();
+			return go;
+		});
+		Engine.RegisterAsset (P + "Item/Coin", () => {
+			var go = Item ("Coin", "Coin", 0.25f);
+			go.Add<Rigidbody> ();
+			go.Add<Animator> ();
+			return go;
+		});
+		foreach (var name in new[] { "StoneFire", "StoneWater", "StoneWind", "Stone7" }) {
+			string n = name;
+			Engine.RegisterAsset (P + "Item/" + n, () => Item (n, "Item", 0.5f));
+		}
+		Engine.RegisterAsset (P + "Effect/UIEffect/GetItemTarget", () => {
+			var go = SceneKit.Obj ("GetItemTarget");
+			go.Add<TargetCursorController> ();
+			go.Add<GetItemCursorController> ();
+			return go;
+		});
+		Engine.RegisterAsset ("TeamBresources/Battle/DamageCounter", () => {
+			var go = Sprite ("DamageCounter", null);
+			go.Add<TweenAlpha> (t => { t.to = 0; t.enabled = false; });
+			return go;
+		});
+		Engine.RegisterAsset ("TeamBresources/Battle/NumCounter", () => Sprite ("NumCounter", null));
+		Engine.RegisterAsset ("VelvaRix/Battle/NumCounter", () => Sprite ("NumCounter", null));
+	}
+
+	public static GameObject Sprite (string name, string sprite, GameObject parent = null)
+	{
+		var go = SceneKit.Obj (name, parent);
+		go.Add<UISprite> (s => s.spriteName = sprite);
+		return go;
+	}
+
+	/// <summary>A particle system that plays when told to.</summary>
+	public static GameObject Particles (string name, GameObject parent)
+	{
+		var go = SceneKit.Obj (name, parent);
+		go.Add<ParticleSystem> (p => p.playOnAwake = false);
+		return go;
+	}
+
+	/// <summary>A controller whose first state loops; each other state is entered by Play or by the
+	/// trigger of its name, and goes back to the first at its end.</summary>
+	public static RuntimeAnimatorController Motions (params string[] states)
+	{
+		var c = new RuntimeAnimatorController ();
+		var first = c.AddState (states [0], 1f, true);
+		foreach (var s in states.Skip (1)) {
+			first.To (s, -1, new AnimatorCondition (s));
+			c.AddState (s, 1.5f).To (states [0], 1);
+		}
+		return c;
+	}
+
+	static AnimatorCondition If (string p) { return new AnimatorCondition (p); }
+
+	/// <summary>The states CharacterMotionController follows; attack and death send the animation events.</summary>
+	static RuntimeAnimatorController Moves (bool player)
+	{
+		var c = new RuntimeAnimatorController ();
+		c.behaviours.Add (ScriptableObject.CreateInstance<StateMachineObservalbes> ());
+		c.AddState ("wait", 1f, true).To ("run", -1, If ("Move")).To ("attack_01", -1, If ("Attack"));
+		c.AddState ("run", 0.6f, true).To ("wait", -1, new AnimatorCondition ("Move", AnimatorConditionMode.IfNot)).To ("attack_01", -1, If ("Attack"));
+		int combo = player ? 5 : 1;
+		for (int i = 1; i <= combo; i++) {
+			var s = c.AddState ("attack_0" + i, player ? 0.5f : 0.8f).Event (player ? 0.15f : 0.3f, "AnimationAttack" + i);
+			if (i < combo) s.To ("attack_0" + (i + 1), 1, If ("Attack"), new AnimatorCondition ("AttackPhase", AnimatorConditionMode.Equals, i + 1));
+			if (!player) s.Event (0.6f, "WeaponActiveFalse");
+			s.To ("wait", 1);
+		}
+		c.AddState ("damage_s", 0.4f).To ("wait", 1);
+		c.AddState ("dead", 0.8f).Event (0.8f, "DeadMotionEnd");
+		c.anyState.Add (new AnimatorTransition { to = "dead", conditions = new[] { If ("Dead") } });
+		return c;
+	}
+
+	/// <summary>A character standing on its origin: box 1 x 2 x 1 above it.</summary>
+	static GameObject Character (string name, string tag, bool player, Action<CharacterStatusManager> stats, Action<CharacterMoveController> move)
+	{
+		var go = SceneKit.Obj (name, null, tag);
+		go.Add<CharacterController> (c => c.center = Vector3.up);
+		go.Add<Rigidbody> (r => { r.isKinematic = player; r.constraints = RigidbodyConstraints.FreezeAll; });
+		go.Add<Animator> (a => a.runtimeAnimatorController = Moves (player));
+		go.Add<CharacterStatusManager> (s => {
+			s.ATTACK_BUFF = s.DEFENCE_BUFF = 1;
+			stats (s);
+			s.MAX_HP = s.HP;
+		});
+		go.Add<CharacterMoveController> (m => { m.Player = player; move (m); });
+		go.Add<CharacterMotionController> ();
+		go.Add<CharacterActionController> ();
+		return go;
+	}
+
+	/// <summary>The weapon's trigger reaches reach units in front of its holder, 1 unit up.</summary>
+	static GameObject Weapon (string name, string layer, float reach)
+	{
+		var go = SceneKit.Obj (name);
+		go.layer = LayerMask.NameToLayer (layer);
+		go.Add<CapsuleCollider> (c => {
+			c.isTrigger = true;
+			c.enabled = false;
+			c.direction = 0;
+			c.radius = 0.3f;
+			c.height = reach;
+			c.center = new Vector3 (0, 1, reach / 2);
+		});
+		go.Add<WeaponAttackTrigger> ();
+		return go;
+	}
+
+	static GameObject Player ()
+	{
+		var go = Character ("PlayerCharacter", "Player", true, s => {
+			s.HP = 100;
+			s.ATTACK = 10;
+			s.DEFENCE = 2;
+			s.CRITICAL = 10;
+		}, m => {
+			m.Speed = 3;
+			m.AttackRange = 2;
+			m.AttackedDelay = 1;
+		});
+		var spine = SceneKit.Obj ("Spine1", SceneKit.Obj ("Spine", SceneKit.Obj ("Hips", SceneKit.Obj ("Root", go))));
+		foreach (var side in new[] { "Right", "Left" })
+			SceneKit.Obj (side + "Hand", SceneKit.Obj (side + "ForeArm", SceneKit.Obj (side + "Arm", SceneKit.Obj (side + "Shoulder", spine))));
+		go.Add<PlayerController> ();
+		go.Add<PlayerAnimationEvent> ();
+		go.Add<SkillController> ();
+		return go;
+	}
+
+	static GameObject Enemy (int type, int hp, int attack, int defence, int coin)
+	{
+		var go = Character ("30_mod_en0" + type + "_000", "Enemy", false, s => {
+			s.HP = hp;
+			s.ATTACK = attack;
+			s.DEFENCE = defence;
+			s.DROP_COIN = coin;
+			s.ENEMY_TYPE = type;
+		}, m => {
+			m.Speed = 1.5f;
+			m.AttackRange = 1.5f;
+			m.AttackedDelay = 2;
+		});
+		SceneKit.Obj ("Mesh", go, "Mesh").Add<SkinnedMeshRenderer> ();
+		var weapon = Weapon ("Weapon", "Damage (Enemy)", 2.6f);
+		weapon.transform.SetParent (go.transform, false);
+		go.Add<EnemyController> (e => {
+			e.Weapon = weapon;
+			e.materials = Enumerable.Range (0, 5).Select (i => new Material { name = "en0" + type + "_mat" + i }).ToArray ();
+		});
+		go.Add<EnemyAnimationEvent> ();
+		return go;
+	}
+
+	static GameObject Item (string name, string tag, float radius)
+	{
+		var go = SceneKit.Obj (name, null, tag);
+		go.Add<SphereCollider> (c => { c.isTrigger = true; c.radius = radius; });
+		go.Add<ItemController> ();
+		return go;
+	}
+}
