@@ -1,5 +1,6 @@
 // The battle's prefabs under the Resources paths the scripts load (player, weapon, enemies, effects,
-// coin and stones, counters, cursors) and the animator controllers they play. Stats are inspector values.
+// coin and stones, counters, cursors, skill effects) and the animator controllers they play, and the skill
+// icons the slot side would make. Stats are inspector values.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -19,7 +20,9 @@ public static class BattlePrefabs
 		}
 		Engine.RegisterAsset (P + "Weapon/W001", () => Weapon ("W001", "Damage (Player)", 3f));
 		foreach (var name in new[] { "30_eff_N_hit_base01", "30_eff_N_hit_base02", "30_eff_N_dmage01", "30_eff_N_dmage02",
-			"30_eff_N_enemybreak01", "30_eff_N_enemybreak02", "eff_item_get", "UIEffect/WarpZoneEffect", "UIEffect/FuttobiSmoke" }) {
+			"30_eff_N_enemybreak01", "30_eff_N_enemybreak02", "eff_item_get", "UIEffect/WarpZoneEffect", "UIEffect/FuttobiSmoke",
+			"SkillFire/30_eff_skl_sd00_001", "SkillWater/30_eff_skl_sd01_001", "SkillWater/30_eff_skl_sd01_001_icerock",
+			"SkillWater/30_eff_skl_sd01_001_icerock_break", "SkillWind/30_eff_skl_bw01_001" }) {
 			string n = name;
 			Engine.RegisterAsset (P + "Effect/" + n, () => Particles (n.Split ('/').Last (), null));
 		}
@@ -30,6 +33,17 @@ public static class BattlePrefabs
 			go.Add<RangeAttackController> ();
 			return go;
 		});
+		// the water skill's shot; passive and heal effects that follow the player
+		Engine.RegisterAsset (P + "Effect/Shot", () => {
+			var go = SceneKit.Obj ("Shot");
+			go.Add<BoxCollider> (c => c.isTrigger = true);
+			go.Add<ShotController> ();
+			return go;
+		});
+		foreach (var name in new[] { "PassiveEffectSword", "PassiveEffectShield", "PassiveEffectExclamation", "SpEffect7", "SpEffectHeal" }) {
+			string n = name;
+			Engine.RegisterAsset (P + "Effect/UIEffect/" + n, () => Particles (n, null).Add<PassiveEffectController> ().gameObject);
+		}
 		Engine.RegisterAsset (P + "Item/Coin", () => {
 			var go = Item ("Coin", "Coin", 0.25f);
 			go.Add<Rigidbody> ();
@@ -83,6 +97,32 @@ public static class BattlePrefabs
 		return c;
 	}
 
+	/// <summary>A button wired to SkillList.OnclickedSkillButon with itself, as the inspector wires a skill button.</summary>
+	public static GameObject SkillButton (string name, GameObject parent = null)
+	{
+		var go = SceneKit.Button (name, parent);
+		go.GetComponent<UIButton> ().onClick.Add (new EventDelegate (() => SkillList.Instance.OnclickedSkillButon (go)));
+		return go;
+	}
+
+	/// <summary>A skill icon for SkillList.SetSkill, as the slot game (not in this commit) makes one: a skill
+	/// button named for its category ("fire_0", "sword_2"), its stack states (each trigger goes to its
+	/// state from any, which loops) and the GrowIcon.</summary>
+	public static GameObject SkillIcon (string name)
+	{
+		var go = SkillButton (name);
+		go.Add<Skill> ();
+		var states = new[] { "Idle", "Skill1st", "Skill2nd", "Skill3rd", "Skill4th", "Skill5th", "Skill6th" };
+		var c = new RuntimeAnimatorController ();
+		foreach (var s in states) {
+			var state = c.AddState (s, 1f, true);
+			foreach (var t in states.Skip (1)) state.To (t, -1, If (t));
+		}
+		go.Add<Animator> (a => a.runtimeAnimatorController = c);
+		SceneKit.Obj ("GrowIcon", go).SetActive (false);
+		return go;
+	}
+
 	static AnimatorCondition If (string p) { return new AnimatorCondition (p); }
 
 	/// <summary>The states CharacterMotionController follows; attack and death send the animation events.</summary>
@@ -102,6 +142,10 @@ public static class BattlePrefabs
 		c.AddState ("damage_s", 0.4f).To ("wait", 1);
 		c.AddState ("dead", 0.8f).Event (0.8f, "DeadMotionEnd");
 		c.anyState.Add (new AnimatorTransition { to = "dead", conditions = new[] { If ("Dead") } });
+		if (player) { // the skill motion: its clip ("skl") is what SkillController overrides
+			c.AddState ("ghostability").To ("wait", 1).motion = new AnimationClip { name = "30_mot_pl_skl_000" };
+			c.anyState.Add (new AnimatorTransition { to = "ghostability", conditions = new[] { If ("Skill") } });
+		}
 		return c;
 	}
 
@@ -157,7 +201,11 @@ public static class BattlePrefabs
 			SceneKit.Obj (side + "Hand", SceneKit.Obj (side + "ForeArm", SceneKit.Obj (side + "Arm", SceneKit.Obj (side + "Shoulder", spine))));
 		go.Add<PlayerController> ();
 		go.Add<PlayerAnimationEvent> ();
-		go.Add<SkillController> ();
+		go.Add<SkillController> (k => {
+			k.SkillFireMotion = new AnimationClip { name = "30_mot_pl_skl_001" };
+			k.SkillWaterMotion = new AnimationClip { name = "30_mot_pl_skl_002" };
+			k.SkillWindMotion = new AnimationClip { name = "30_mot_pl_skl_003" };
+		});
 		return go;
 	}
 

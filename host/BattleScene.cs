@@ -80,6 +80,7 @@ public static class BattleScene
 		Obj ("gauge", clip);
 		BattlePrefabs.Particles ("HeartParticle", clip);
 		Obj ("HpCount", hp).Add<HpCountController> (h => h.counter = numCounter);
+		SceneKit.Button ("PauseButton", upper).Add<ClosedButtonClickListener> ();
 
 		Obj ("DamegeCounterContainer", ui).Add<DamageCounterController> ();
 		var touch = Obj ("TouchArea", ui);
@@ -110,22 +111,33 @@ public static class BattleScene
 		text.Add<TutorialTextPanel> (t => t.view = Obj ("TutorialText", text));
 	}
 
-	/// <summary>The objects PopupUIRoot's Start looks up, and the result's share button.</summary>
+	/// <summary>The objects PopupUIRoot's Start looks up and their buttons; the back key's controller,
+	/// out of the paused Root.</summary>
 	static void BuildPopups ()
 	{
 		var popups = SceneKit.Obj ("PopupUIRoot", null, "PopupRoot", -2000);
-		popups.Add<PopupUIRoot> ();
-		Obj ("HowtoPlayPopup", popups);
+		var root = popups.Add<PopupUIRoot> ();
+		popups.Add<BackButtonController> ();
+		var howto = BattlePrefabs.Sprite ("HowtoPlayPopup", "img_howto_01", popups);
+		SceneKit.Button ("CloseButton", howto).Add<CloseHowtoButtonListener> ();
 		var result = Obj ("ResultPopup", popups);
 		BattlePrefabs.Sprite ("tipsText", null, result);
 		BattlePrefabs.Sprite ("ScoreLabel", "ico_bg_score", result);
 		BattlePrefabs.Particles ("NewRecordEffect", result);
 		Obj ("MIssionNumPosition", result);
 		SceneKit.Button ("ShareButton", result).Add<SocialConnectorButtonListener> ();
+		SceneKit.Button ("StandByButton", result).Add<GoStandByButtonListener> ();
+		SceneKit.Button ("RetryButton", result).Add<GoStageByButtonListener> ();
 		Obj ("GameOver", popups);
 		var pause = Obj ("PausePopup", popups);
-		Obj ("MIssionNumPositionPause", Obj ("Pausing", pause));
-		Obj ("Confirm", pause);
+		var pausing = Obj ("Pausing", pause);
+		Obj ("MIssionNumPositionPause", pausing);
+		SceneKit.Button ("ResumeButton", pausing, root, "Resume");
+		SceneKit.Button ("HowtoButton", pausing, root, "OpenHowto");
+		SceneKit.Button ("RetireButton", pausing, root, "ConfirmPopup");
+		var confirm = Obj ("Confirm", pause);
+		SceneKit.Button ("YesButton", confirm, root, "Retire");
+		SceneKit.Button ("NoButton", confirm, root, "ConfirmCancel");
 		Obj ("MissionNum", popups).Add<MissionNum> ();
 		Obj ("ResultNum", popups).Add<ResultNum> ();
 	}
@@ -135,11 +147,19 @@ public static class BattleScene
 		var reel = Obj ("SlotReel");
 		reel.Add<Pausable> ();
 		reel.Add<SlotMachine> ();
+		// the reel: five symbols 150 apart, turning
+		reel.Add<SolreLix.SlotGame.SlotReel> (r => { r.symbolHeight = 150; r.speed = 600; });
+		for (int i = 0; i < 5; i++) SceneKit.Obj ("Symbol" + i, reel, null, 0, 150 * i - 300).Add<SolreLix.SlotGame.SlotSymbol> ();
 		var skills = Obj ("SkillList", reel);
 		skills.Add<SkillList> ();
 		skills.Add<Animator> (a => a.runtimeAnimatorController = BattlePrefabs.Motions ("Idle", "GetSkillFrame", "FailedSkillFrame"));
 		for (int i = 0; i < 6; i++) Obj ("skill_" + i, skills).Add<Slot> ();
-		BattlePrefabs.Sprite ("SlotBodyLine", null, reel).Add<SlotBodyLine> ();
+		var body = BattlePrefabs.Sprite ("SlotBodyLine", null, reel);
+		body.GetComponent<UISprite> ().color = new Color (85 / 255f, 1, 204 / 255f);
+		body.Add<SlotBodyLine> ();
+		foreach (var name in new[] { "FireStoneSprite", "WaterStoneSprite", "WindStoneSprite", "HeartStoneSprite" })
+			SceneKit.Button (name, reel).Add<PanelChangeDebugButton> ();
+		if (SceneKit.Debug) foreach (var name in new[] { "GAfire", "GAWind" }) BattlePrefabs.SkillButton (name, reel);
 
 		var tap = Obj ("TapEffect", reel);
 		tap.Add<TapEffect> ();

@@ -5,7 +5,7 @@ public class PanelChangeDebugButton : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		UIButton button = gameObject.GetComponent<UIButton>();
-		EventDelegate.Add(button.onClick, OnClick);
+		//EventDelegate.Add(button.onClick, OnClick);
 	}
 	
 	void OnClick() {

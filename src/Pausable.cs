@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// While pausing, the behaviours and Rigidbodies under this object stop; on resume they go on with
-/// the velocities they had.
+/// While pausing, the behaviours and Rigidbodies under this object stop (widgets stay drawn); on
+/// resume they go on with the velocities they had.
 /// </summary>
 public class Pausable : MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class Pausable : MonoBehaviour
 			}
 		}
 		foreach (Behaviour b in GetComponentsInChildren<Behaviour> ()) {
-			if (b != this && b.enabled && (b is MonoBehaviour || b is Animator)) {
+			if (b != this && b.enabled && !(b is UIWidget) && (b is MonoBehaviour || b is Animator)) {
 				b.enabled = false;
 				pausedBehaviours.Add (b);
 			}

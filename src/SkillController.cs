@@ -325,7 +325,7 @@ public class SkillController : MonoBehaviour {
 		}
 			
 		//エフェクト追加
-        passiveEffectTime = 30;
+        float passiveEffectTime = 30;
 		StartCoroutine(effectTimeManager(passiveEffectTime, passiveSpecialEffect));
 
 		//30秒スキル音声開始
@@ -402,6 +402,8 @@ public class SkillController : MonoBehaviour {
 				while (currentTime > 0)
 				{
 
+					yield return new WaitForSeconds(nextFlame);
+
 					// yieldキャンセルフラグが立っている場合は、処理を停止する。
 					if (yieldCancelFlg) {
 						// The flags are cleared before completing, which releases the wait loop in
@@ -417,8 +419,6 @@ public class SkillController : MonoBehaviour {
 						currentTime = currentTime - nextFlame;
 						observer.OnNext(currentTime);
 					}
-
-					yield return new WaitForSeconds(nextFlame);
 
 				}
 

@@ -26,7 +26,7 @@ public class SocialConnectorButtonListener : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		 UIButton button = this.gameObject.GetComponent<UIButton>();
-		EventDelegate.Add(button.onClick, new EventDelegate.Callback(OnClick));
+		//EventDelegate.Add(button.onClick, new EventDelegate.Callback(OnClick));
 		if (GameObject.Find("Root") != null) {
 			con = GameObject.Find("Root").GetComponent<BattleController> ();
 		}
