@@ -110,7 +110,6 @@ namespace UnityEngine
 	{
 		public virtual void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
 	public struct AnimatorStateInfo
@@ -118,7 +117,6 @@ namespace UnityEngine
 		internal string name;
 		public int shortNameHash { get { return Animator.StringToHash (name ?? ""); } }
 		public int nameHash { get { return Animator.StringToHash ("Base Layer." + name); } }
-		public int fullPathHash { get { return nameHash; } }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
 		public bool loop { get; internal set; }
@@ -134,7 +132,6 @@ namespace UnityEngine
 		[NonSerialized] AnimatorState current;
 		[NonSerialized] float stateTime;
 		public float speed = 1f;
-		public bool applyRootMotion;
 		/// <summary>Switched off (or its object deactivated), it goes back to the default state and parameters.</summary>
 		internal override void OnActivation (bool on) { if (!on) { current = null; stateTime = 0; values.Clear (); triggers.Clear (); } }
 
@@ -164,13 +161,10 @@ namespace UnityEngine
 		}
 		public T GetBehaviour<T> () where T : StateMachineBehaviour { return Instances.OfType<T> ().FirstOrDefault (); }
 		public void SetBool (string name, bool value) { values [name] = value ? 1 : 0; }
-		public bool GetBool (string name) { float v; return values.TryGetValue (name, out v) && v != 0; }
 		public void SetInteger (string name, int value) { values [name] = value; }
-		public int GetInteger (string name) { float v; values.TryGetValue (name, out v); return (int)v; }
 		public void SetFloat (string name, float value) { values [name] = value; }
 		public float GetFloat (string name) { float v; values.TryGetValue (name, out v); return v; }
 		public void SetTrigger (string name) { triggers.Add (name); }
-		public void ResetTrigger (string name) { triggers.Remove (name); }
 		public void Play (string state) { Play (state, -1, 0); }
 		public void Play (string state, int layer) { Play (state, layer, 0); }
 		public void Play (string state, int layer, float normalizedTime)

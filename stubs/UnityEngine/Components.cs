@@ -8,9 +8,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f;
 		public bool orthographic;
-		public int cullingMask = -1;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main {
@@ -44,35 +43,25 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
 		public Material () { }
 		public Material (Material source) { color = source.color; name = source.name; }
 	}
-	public class Shader : Object { public static Shader Find (string name) { return new Shader { name = name }; } }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material material;
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.FirstOrDefault (); } }
-		public int sortingOrder;
 		public Bounds bounds { get { return new Bounds (transform.position, transform.lossyScale); } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[2];
 		public float startWidth = 1, endWidth = 1;
-		public bool useWorldSpace = true;
 		public void SetVertexCount (int count) { Array.Resize (ref positions, count); }
-		public int positionCount { get { return positions.Length; } set { SetVertexCount (value); } }
 		public void SetPosition (int index, Vector3 position) { positions [index] = position; }
-		public Vector3 GetPosition (int index) { return positions [index]; }
 		public void SetWidth (float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors (Color start, Color end) { }
 	}
 
 	public class Texture : Object { public int width, height; }
@@ -88,34 +77,21 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		public void SetPixel (int x, int y, Color c) { pixels [y * width + x] = c; }
-		public Color GetPixel (int x, int y) { return pixels [y * width + x]; }
 		public void Apply () { }
 		public bool LoadImage (byte[] data) { return data != null && data.Length > 0; }
 	}
 	public class Sprite : Object { }
-	public class Mesh : Object { }
 
 	/// <summary>Keeps whether it plays; emits nothing.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool playOnAwake = true, loop = true;
-		public float duration = 1f, startDelay, startSpeed, startSize = 1, startLifetime = 1, playbackSpeed = 1;
-		public Color startColor = Color.white;
-		public bool enableEmission = true;
+		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-		public bool isStopped { get { return !isPlaying && !isPaused; } }
 		internal override void OnActivation (bool on) { if (on && playOnAwake) isPlaying = true; if (!on) isPlaying = false; }
 		public void Play () { Play (true); }
-		public void Play (bool withChildren) { isPlaying = true; isPaused = false; if (withChildren) ForChildren (p => p.Play (false)); }
+		public void Play (bool withChildren) { isPlaying = true; if (withChildren) ForChildren (p => p.Play (false)); }
 		public void Stop () { Stop (true); }
-		public void Stop (bool withChildren) { isPlaying = false; isPaused = false; if (withChildren) ForChildren (p => p.Stop (false)); }
-		public void Pause () { Pause (true); }
-		public void Pause (bool withChildren) { if (isPlaying) { isPlaying = false; isPaused = true; } if (withChildren) ForChildren (p => p.Pause (false)); }
-		public void Clear () { Clear (true); }
-		public void Clear (bool withChildren) { }
-		public void Emit (int count) { }
-		public void Simulate (float t) { }
+		public void Stop (bool withChildren) { isPlaying = false; if (withChildren) ForChildren (p => p.Stop (false)); }
 		void ForChildren (Action<ParticleSystem> f) { foreach (var p in GetComponentsInChildren<ParticleSystem> (true)) if (p != this) f (p); }
 	}
 
@@ -132,8 +108,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, time;
-		public bool loop, playOnAwake, mute;
+		public float volume = 1, time;
+		public bool loop;
 		float startedAt = -1;
 		public bool isPlaying {
 			get {
@@ -143,9 +119,7 @@ namespace UnityEngine
 			}
 		}
 		public void Play () { if (clip != null) startedAt = Time.time; }
-		public void PlayOneShot (AudioClip c) { }
 		public void Stop () { startedAt = -1; }
-		public void Pause () { startedAt = -1; }
 	}
 
 	public class AnimationClip : Object

@@ -36,7 +36,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string method;
-			public float at, repeat;
+			public float at;
 		}
 
 		/// <summary>Forgets every object, scene load, coroutine and timer: a fresh player.</summary>
@@ -59,7 +59,6 @@ namespace UnityEngine
 
 		public static void RegisterScene (string name, Action builder) { scenes [name] = builder; }
 		public static void RegisterAsset (string path, Func<Object> builder) { assetBuilders [path] = builder; assets.Remove (path); }
-		public static bool HasScene (string name) { return scenes.ContainsKey (name); }
 		/// <summary>Builds a prefab asset outside Resources (what an inspector field references): not in the scene.</summary>
 		public static T Asset<T> (Func<T> builder) where T : Object
 		{
@@ -344,7 +343,7 @@ namespace UnityEngine
 			foreach (var i in invokes.ToArray ()) {
 				if (!i.owner) { invokes.Remove (i); continue; }
 				if (i.at > time + 1e-4f || !invokes.Contains (i)) continue;
-				if (i.repeat >= 0) i.at += Math.Max (i.repeat, FrameTime); else invokes.Remove (i);
+				invokes.Remove (i);
 				if (!Call (i.owner, i.method, null, false))
 					Debug.LogError ("Trying to Invoke method: " + i.owner.GetType ().Name + "." + i.method + " couldn't be called.");
 			}

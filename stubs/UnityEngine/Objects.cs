@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objName;
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID () { return id; }
 		internal static bool IsNull (Object o) { return ReferenceEquals (o, null) || o.destroyed; }
 		public static implicit operator bool (Object o) { return !IsNull (o); }
 		public static bool operator == (Object a, Object b)
@@ -32,7 +31,6 @@ namespace UnityEngine
 		public static T Instantiate<T> (T original) where T : Object { return (T)Engine.Clone (original, null, null); }
 		public static void Destroy (Object obj) { Destroy (obj, 0); }
 		public static void Destroy (Object obj, float t) { Engine.Destroy (obj, t); }
-		public static void DestroyImmediate (Object obj) { Engine.DestroyNow (obj); }
 		public static void DontDestroyOnLoad (Object obj)
 		{
 			var go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
@@ -56,7 +54,6 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public sealed class GameObject : Object
 	{
@@ -65,7 +62,6 @@ namespace UnityEngine
 		public string tag { get; set; }
 		public int layer { get; set; }
 		public Transform transform { get; private set; }
-		public HideFlags hideFlags { get; set; }
 
 		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name)
@@ -102,8 +98,6 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance (type, true);
 			c.gameObject = this;
 			components.Add (c);
-			foreach (RequireComponent r in type.GetCustomAttributes (typeof(RequireComponent), true))
-				if (GetComponent (r.type) == null) AddComponent (r.type);
 			Engine.Added (c);
 			return c;
 		}
@@ -171,7 +165,6 @@ namespace UnityEngine
 			}
 			return Engine.objects.FirstOrDefault (go => go.name == name && go.activeInHierarchy);
 		}
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 		public static GameObject FindGameObjectWithTag (string tag) { return FindGameObjectsWithTag (tag).FirstOrDefault (); }
 		public static GameObject[] FindGameObjectsWithTag (string tag)
 		{
@@ -202,7 +195,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer> (); } }
 		public Camera camera { get { return GetComponent<Camera> (); } }
 		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem> (); } }
 		internal virtual void OnActivation (bool on) { }
 	}
 
@@ -220,13 +212,10 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-		public static void print (object message) { Debug.Log (message); }
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine, null); }
 		public Coroutine StartCoroutine (string methodName) { return StartCoroutine (methodName, null); }
 		public Coroutine StartCoroutine (string methodName, object value)
@@ -239,9 +228,7 @@ namespace UnityEngine
 		public void StopCoroutine (string methodName) { Engine.coroutines.RemoveAll (c => c.owner == this && c.methodName == methodName); }
 		public void StopCoroutine (IEnumerator routine) { Engine.coroutines.RemoveAll (c => c.owner == this && c.root == routine); }
 		public void StopCoroutine (Coroutine routine) { Engine.coroutines.Remove (routine); }
-		public void StopAllCoroutines () { Engine.coroutines.RemoveAll (c => c.owner == this); }
-		public void Invoke (string methodName, float time) { Engine.invokes.Add (new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { Engine.invokes.Add (new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
+		public void Invoke (string methodName, float time) { Engine.invokes.Add (new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
 		public void CancelInvoke () { Engine.invokes.RemoveAll (i => i.owner == this); }
 		public void CancelInvoke (string methodName) { Engine.invokes.RemoveAll (i => i.owner == this && i.method == methodName); }
 		public bool IsInvoking () { return Engine.invokes.Any (i => i.owner == this); }
@@ -278,33 +265,9 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext () { return keepWaiting; }
-		public void Reset () { }
-	}
 
 	[AttributeUsage (AttributeTargets.Field | AttributeTargets.Property)]
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-	public sealed class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-	public sealed class SpaceAttribute : Attribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
-	public sealed class MultilineAttribute : Attribute { }
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu (string menu) { } }
-	public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		internal Type type;
-		public RequireComponent (Type type) { this.type = type; }
-	}
 }

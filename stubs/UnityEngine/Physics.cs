@@ -8,8 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public abstract class Collider : Component
 	{
@@ -49,18 +47,17 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public float radius = 0.5f, height = 2f, stepOffset = 0.3f, skinWidth = 0.08f, slopeLimit = 45f;
+		public float radius = 0.5f, height = 2f, stepOffset = 0.3f;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 		internal override Vector3 LocalSize { get { return new Vector3 (radius * 2, Math.Max (height, radius * 2), radius * 2); } }
 		/// <summary>Moves by motion; a fall stops on the top of a solid collider below.</summary>
-		public CollisionFlags Move (Vector3 motion)
+		public void Move (Vector3 motion)
 		{
-			if (!enabled) return CollisionFlags.None; // the engine moves no switched-off controller
+			if (!enabled) return; // the engine moves no switched-off controller
 			Vector3 start = transform.position;
 			transform.position = start + motion;
 			isGrounded = false;
-			var flags = CollisionFlags.None;
 			if (motion.y <= 0) {
 				Bounds b = bounds;
 				float oldBottom = b.min.y - motion.y;
@@ -71,15 +68,12 @@ namespace UnityEngine
 					if (top <= oldBottom + stepOffset && top >= b.min.y - 0.01f) {
 						transform.position += Vector3.up * (top - b.min.y);
 						isGrounded = true;
-						flags |= CollisionFlags.Below;
 						b = bounds;
 					}
 				}
 			}
 			velocity = (transform.position - start) / Time.deltaTime;
-			return flags;
 		}
-		public bool SimpleMove (Vector3 speed) { Move ((speed + Physics.gravity) * Time.deltaTime); return isGrounded; }
 	}
 
 	public class Rigidbody : Component
@@ -88,21 +82,14 @@ namespace UnityEngine
 		/// <summary>Setting it wakes the body, as the engine does.</summary>
 		public Vector3 velocity { get { return v; } set { v = value; sleeping = false; } }
 		public Vector3 angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, detectCollisions = true;
+		public float mass = 1, drag;
+		public bool useGravity = true, isKinematic;
 		public RigidbodyConstraints constraints;
 		bool sleeping;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void Sleep () { sleeping = true; }
 		public void WakeUp () { sleeping = false; }
 		public bool IsSleeping () { return sleeping; }
-		public void AddForce (Vector3 force) { AddForce (force, ForceMode.Force); }
-		public void AddForce (Vector3 force, ForceMode mode)
-		{
-			sleeping = false;
-			velocity += mode == ForceMode.Force ? force / mass * Time.fixedDeltaTime : mode == ForceMode.Impulse ? force / mass : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force;
-		}
-		public void MovePosition (Vector3 p) { transform.position = p; }
 
 		internal void Simulate (float dt)
 		{
@@ -135,11 +122,7 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit
@@ -162,8 +145,6 @@ namespace UnityEngine
 			foreach (var l in layers) if (!names.Contains (l)) names.Add (l);
 		}
 		public static int NameToLayer (string name) { return names.IndexOf (name); }
-		public static string LayerToName (int layer) { return layer >= 0 && layer < names.Count ? names [layer] : ""; }
-		public static int GetMask (params string[] layers) { return layers.Select (NameToLayer).Where (i => i >= 0).Aggregate (0, (m, i) => m | 1 << i); }
 		public static implicit operator int (LayerMask m) { return m.value; }
 		public static implicit operator LayerMask (int v) { return new LayerMask { value = v }; }
 	}

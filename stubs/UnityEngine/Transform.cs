@@ -39,9 +39,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children [i]; }
 		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
-		public void DetachChildren () { foreach (var c in children.ToArray ()) c.SetParent (null, true); }
-		public bool IsChildOf (Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
-		public void SetAsLastSibling () { if (parentTransform != null) { parentTransform.children.Remove (this); parentTransform.children.Add (this); } }
 		/// <summary>A descendant by a path of child names, inactive ones included.</summary>
 		public Transform Find (string path)
 		{
@@ -53,7 +50,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild (string path) { return Find (path); }
 
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); } }
 		public Vector3 position {
@@ -65,7 +61,6 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -75,8 +70,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (Div (v.x, s.x), Div (v.y, s.y), Div (v.z, s.z));
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
 		public void Translate (Vector3 v) { Translate (v, Space.Self); }
 		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z), Space.Self); }
 		public void Translate (Vector3 v, Space space) { position += space == Space.Self ? rotation * v : v; }

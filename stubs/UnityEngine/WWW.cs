@@ -30,7 +30,6 @@ namespace UnityEngine
 		volatile float received;
 		byte[] body;
 		string err;
-		Dictionary<string, string> response = new Dictionary<string, string> ();
 		HttpWebRequest request;
 		public string url { get; private set; }
 
@@ -77,8 +76,6 @@ namespace UnityEngine
 
 		void Read (HttpWebResponse r)
 		{
-			foreach (string k in r.Headers.AllKeys) response [k.ToUpperInvariant ()] = r.Headers [k];
-			response ["STATUS"] = "HTTP/1.1 " + (int)r.StatusCode + " " + r.StatusDescription;
 			var ms = new MemoryStream ();
 			using (var s = r.GetResponseStream ()) {
 				var buf = new byte[8192];
@@ -94,13 +91,10 @@ namespace UnityEngine
 
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : received; } }
-		public float uploadProgress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done && body != null ? body : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString (bytes); } }
-		public Dictionary<string, string> responseHeaders { get { return done ? response : new Dictionary<string, string> (); } }
 		public Texture2D texture { get { var t = new Texture2D (1, 1); t.LoadImage (bytes); return t; } }
-		public static string EscapeURL (string s) { return Uri.EscapeDataString (s); }
 		public void Dispose ()
 		{
 			if (!done && request != null) try { request.Abort (); } catch (Exception) { }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class FlurryManager : MonoBehaviour
 {
 	public static FlurryManager instance;
-	public string apiKey_Android, apiKey_iOS;
+	public string apiKey_Android;
 
 	void Awake ()
 	{

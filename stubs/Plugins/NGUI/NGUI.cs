@@ -155,7 +155,6 @@ public abstract class UITweener : MonoBehaviour
 	bool forward = true;
 	public void Play () { Play (true); }
 	public void Play (bool playForward) { forward = playForward; enabled = true; }
-	public void PlayForward () { Play (true); }
 	public void ResetToBeginning () { factor = forward ? 0 : 1; Apply (factor); }
 	void Update ()
 	{

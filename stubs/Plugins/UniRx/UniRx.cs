@@ -93,7 +93,6 @@ namespace UniRx
 	public class Subject<T> : IObservable<T>, IObserver<T>
 	{
 		readonly List<IObserver<T>> observers = new List<IObserver<T>> ();
-		public bool HasObservers { get { return observers.Count > 0; } }
 		public void OnNext (T value) { foreach (var o in observers.ToArray ()) o.OnNext (value); }
 		public void OnError (Exception e) { foreach (var o in observers.ToArray ()) o.OnError (e); }
 		public void OnCompleted () { foreach (var o in observers.ToArray ()) o.OnCompleted (); }

@@ -5,12 +5,12 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	Action<string> callback;
 	public string url { get; private set; }
 	public int[] margins { get; private set; }
 	public bool visibility { get; private set; }
 
-	public void Init (Action<string> cb = null) { callback = cb; }
+	/// <summary>Nothing is shown, so the page never calls cb back.</summary>
+	public void Init (Action<string> cb = null) { }
 	public void LoadURL (string newUrl) { url = newUrl; Debug.Log ("WebViewObject.LoadURL: " + newUrl); }
 	public void SetMargins (int left, int top, int right, int bottom)
 	{
@@ -18,5 +18,4 @@ public class WebViewObject : MonoBehaviour
 		Debug.Log ("WebViewObject.SetMargins: " + left + "," + top + "," + right + "," + bottom);
 	}
 	public void SetVisibility (bool v) { visibility = v; }
-	public void EvaluateJS (string js) { if (callback != null) callback (js); }
 }
