@@ -38,8 +38,8 @@ public static class SceneKit
 		return go;
 	}
 
-	public static readonly string[] BGM = { "bgm_top_00", "bgm_battle_00" };
-	public static readonly string[] SE = {
+	static readonly string[] BGM = { "bgm_top_00", "bgm_battle_00" };
+	static readonly string[] SE = {
 		"se_button_00", "cv_battle_00", "se_attack_00", "se_attack_01", "se_attack_02", "se_attack_03",
 		"se_coin_00", "se_coin_01", "se_slot_00", "se_slot_01", "se_slot_02", "se_slot_03", "se_skill_00",
 		"cv_skill_00", "se_skill_01", "se_skill_02", "se_skill_03", "se_skill_04", "se_skill_05", "se_skill_06",
@@ -57,10 +57,16 @@ public static class SceneKit
 		root.Add<Wrapper> ();
 		root.Add<SceneTransitionController> ();
 		Obj ("ResultData", root).Add<ResultData> ();
-		Obj ("AudioManager", root).Add<AudioManager> (a => {
+		AudioManagerObject (root);
+		return root;
+	}
+
+	/// <summary>An AudioManager with a placeholder clip for each name the scripts play.</summary>
+	public static AudioManager AudioManagerObject (GameObject parent = null)
+	{
+		return Obj ("AudioManager", parent).Add<AudioManager> (a => {
 			a.BGMList = BGM.Select (n => AudioClip.Create (n, 60f)).ToList ();
 			a.SEList = SE.Select (n => AudioClip.Create (n, 0.5f)).ToList ();
 		});
-		return root;
 	}
 }

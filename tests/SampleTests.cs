@@ -29,10 +29,7 @@ public class SampleTests : IDisposable
 	static AudioManager NewAudioManager ()
 	{
 		AudioManager a = null;
-		Engine.Build (() => a = SceneKit.Obj ("AudioManager").Add<AudioManager> (m => {
-			m.BGMList = SceneKit.BGM.Select (n => AudioClip.Create (n, 60f)).ToList ();
-			m.SEList = SceneKit.SE.Select (n => AudioClip.Create (n, 0.5f)).ToList ();
-		}));
+		Engine.Build (() => a = SceneKit.AudioManagerObject ());
 		return a;
 	}
 

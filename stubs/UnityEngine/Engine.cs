@@ -27,8 +27,6 @@ namespace UnityEngine
 		static readonly System.Diagnostics.Stopwatch clock = new System.Diagnostics.Stopwatch ();
 		public static int frameCount { get; private set; }
 		public static float time { get; private set; }
-		/// <summary>Runs before each frame's updates (the host's and the tests' input).</summary>
-		public static event Action BeforeUpdate;
 		/// <summary>Runs on Reset, for plug-in state kept outside the engine.</summary>
 		public static event Action Resetting;
 
@@ -48,7 +46,6 @@ namespace UnityEngine
 			pendingLoads.Clear (); pendingAwake.Clear (); assets.Clear ();
 			assetMode = buildDepth = 0; inFrame = false;
 			frameCount = 0; time = 0;
-			BeforeUpdate = null;
 			Application.ResetState ();
 			Input.ResetState ();
 			Physics.ResetState ();
@@ -144,10 +141,10 @@ namespace UnityEngine
 			if (b == null) { c.OnActivation (true); return; } // a particle system plays on awake
 			if (b.awoken) return;
 			b.awoken = true;
-			Call (b, "Awake", null, false);
+			Call (b, "Awake");
 			if (b.isEnabled && b && b.gameObject.activeInHierarchy) {
 				b.OnActivation (true);
-				Call (b, "OnEnable", null, false);
+				Call (b, "OnEnable");
 			}
 		}
 
@@ -178,7 +175,7 @@ namespace UnityEngine
 						if (buildDepth > 0) pendingAwake.Add (b); else Wake (b);
 					} else if (b.isEnabled && b.awoken) {
 						b.OnActivation (now);
-						Call (b, now ? "OnEnable" : "OnDisable", null, false);
+						Call (b, now ? "OnEnable" : "OnDisable");
 					}
 				}
 				if (!now) coroutines.RemoveAll (c => c.owner && c.owner.gameObject == go);
@@ -199,7 +196,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message by name (any access) with zero or one argument; a coroutine message is started.</summary>
-		internal static bool Call (object target, string method, object arg, bool withArg)
+		internal static bool Call (object target, string method, object arg = null)
 		{
 			var m = FindMethod (target.GetType (), method);
 			if (m == null) return false;
@@ -212,7 +209,7 @@ namespace UnityEngine
 				Debug.LogException (e.InnerException);
 				return true;
 			}
-			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine ((MonoBehaviour)target, (IEnumerator)result, null);
+			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine ((MonoBehaviour)target, (IEnumerator)result);
 			return true;
 		}
 
@@ -223,9 +220,9 @@ namespace UnityEngine
 			try { return System.Convert.ChangeType (arg, type); } catch (Exception) { return arg; }
 		}
 
-		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { owner = owner, root = routine, methodName = name };
+			var c = new Coroutine { owner = owner };
 			if (routine == null) { c.done = true; return c; }
 			if (!owner.gameObject.activeInHierarchy) {
 				Debug.LogError ("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -281,16 +278,15 @@ namespace UnityEngine
 			time += FrameTime;
 			try {
 				Physics.Simulate (FrameTime);
-				ForEachBehaviour (b => { if (!b.started) { b.started = true; Call (b, "Start", null, false); } });
-				if (BeforeUpdate != null) BeforeUpdate ();
+				ForEachBehaviour (b => { if (!b.started) { b.started = true; Call (b, "Start"); } });
 				if (input != null) input ();
-				ForEachBehaviour (b => { if (b.started) Call (b, "Update", null, false); });
+				ForEachBehaviour (b => { if (b.started) Call (b, "Update"); });
 				RunCoroutines ();
 				RunInvokes ();
 				Animator.AdvanceAll (FrameTime);
-				ForEachBehaviour (b => { if (b.started) Call (b, "LateUpdate", null, false); });
+				ForEachBehaviour (b => { if (b.started) Call (b, "LateUpdate"); });
 				GUI.BeginPass ();
-				ForEachBehaviour (b => Call (b, "OnGUI", null, false));
+				ForEachBehaviour (b => Call (b, "OnGUI"));
 				GUI.EndPass ();
 				Input.EndFrame ();
 				FlushDoomed ();
@@ -344,7 +340,7 @@ namespace UnityEngine
 				if (!i.owner) { invokes.Remove (i); continue; }
 				if (i.at > time + 1e-4f || !invokes.Contains (i)) continue;
 				invokes.Remove (i);
-				if (!Call (i.owner, i.method, null, false))
+				if (!Call (i.owner, i.method))
 					Debug.LogError ("Trying to Invoke method: " + i.owner.GetType ().Name + "." + i.method + " couldn't be called.");
 			}
 		}
@@ -378,8 +374,8 @@ namespace UnityEngine
 			if (c.destroyed) return;
 			var b = c as Behaviour;
 			if (b != null && b.awoken) {
-				if (b.isEnabled && c.gameObject.activeInHierarchy) { b.OnActivation (false); Call (b, "OnDisable", null, false); }
-				Call (b, "OnDestroy", null, false);
+				if (b.isEnabled && c.gameObject.activeInHierarchy) { b.OnActivation (false); Call (b, "OnDisable"); }
+				Call (b, "OnDestroy");
 			} else if (c.gameObject.activeInHierarchy) c.OnActivation (false);
 			c.destroyed = true;
 			coroutines.RemoveAll (x => x.owner == c);
@@ -419,7 +415,7 @@ namespace UnityEngine
 			map [src] = dst;
 			map [src.transform] = dst.transform;
 			var t = dst.transform;
-			if (parent != null) { parent.children.Add (t); typeof(Transform).GetField ("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue (t, parent); }
+			if (parent != null) { parent.children.Add (t); t.parentTransform = parent; }
 			t.localPosition = src.transform.localPosition;
 			t.localRotation = src.transform.localRotation;
 			t.localScale = src.transform.localScale;

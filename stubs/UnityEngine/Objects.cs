@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original) { return Engine.Clone (original, null, null); }
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Engine.Clone (original, position, rotation); }
-		public static T Instantiate<T> (T original) where T : Object { return (T)Engine.Clone (original, null, null); }
 		public static void Destroy (Object obj) { Destroy (obj, 0); }
 		public static void Destroy (Object obj, float t) { Engine.Destroy (obj, t); }
 		public static void DontDestroyOnLoad (Object obj)
@@ -103,9 +102,7 @@ namespace UnityEngine
 		}
 		public Component GetComponent (Type type) { return components.FirstOrDefault (c => type.IsInstanceOfType (c) && !c.destroyed); }
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof(T)); }
-		public Component GetComponent (string type) { return components.FirstOrDefault (c => c.GetType ().Name == type && !c.destroyed); }
 		public T[] GetComponents<T> () { return components.Where (c => c is T && !c.destroyed).Cast<T> ().ToArray (); }
-		public Component[] GetComponents (Type type) { return components.Where (c => type.IsInstanceOfType (c) && !c.destroyed).ToArray (); }
 		public T GetComponentInChildren<T> () { return GetComponentInChildren<T> (false); }
 		public T GetComponentInChildren<T> (bool includeInactive) { return GetComponentsInChildren<T> (includeInactive).FirstOrDefault (); }
 		public T[] GetComponentsInChildren<T> () { return GetComponentsInChildren<T> (false); }
@@ -138,14 +135,9 @@ namespace UnityEngine
 			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (var c in components.ToArray ())
-				if (c is MonoBehaviour && !c.destroyed) received |= Engine.Call (c, method, value, true);
+				if (c is MonoBehaviour && !c.destroyed) received |= Engine.Call (c, method, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + method + " has no receiver!");
-		}
-		public void BroadcastMessage (string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage (method, value, SendMessageOptions.DontRequireReceiver);
-			foreach (var child in transform.children.ToArray ()) child.gameObject.BroadcastMessage (method, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		/// <summary>An active object by name, or by a path of names ("/Root/Child" from a root).</summary>
@@ -208,7 +200,7 @@ namespace UnityEngine
 				isEnabled = value;
 				if (awoken && gameObject.activeInHierarchy) {
 					OnActivation (value);
-					Engine.Call (this, value ? "OnEnable" : "OnDisable", null, false);
+					Engine.Call (this, value ? "OnEnable" : "OnDisable");
 				}
 			}
 		}
@@ -216,22 +208,18 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine, null); }
+		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine (this, routine); }
 		public Coroutine StartCoroutine (string methodName) { return StartCoroutine (methodName, null); }
 		public Coroutine StartCoroutine (string methodName, object value)
 		{
 			var m = Engine.FindMethod (GetType (), methodName);
 			if (m == null) { Debug.LogError ("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			var routine = (IEnumerator)m.Invoke (this, m.GetParameters ().Length == 1 ? new[] { value } : new object[0]);
-			return Engine.StartCoroutine (this, routine, methodName);
+			return Engine.StartCoroutine (this, routine);
 		}
-		public void StopCoroutine (string methodName) { Engine.coroutines.RemoveAll (c => c.owner == this && c.methodName == methodName); }
-		public void StopCoroutine (IEnumerator routine) { Engine.coroutines.RemoveAll (c => c.owner == this && c.root == routine); }
 		public void StopCoroutine (Coroutine routine) { Engine.coroutines.Remove (routine); }
 		public void Invoke (string methodName, float time) { Engine.invokes.Add (new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
-		public void CancelInvoke () { Engine.invokes.RemoveAll (i => i.owner == this); }
 		public void CancelInvoke (string methodName) { Engine.invokes.RemoveAll (i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking () { return Engine.invokes.Any (i => i.owner == this); }
 		public bool IsInvoking (string methodName) { return Engine.invokes.Any (i => i.owner == this && i.method == methodName); }
 	}
 
@@ -242,8 +230,8 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance (type, true);
 			so.name = "";
-			Engine.Call (so, "Awake", null, false);
-			Engine.Call (so, "OnEnable", null, false);
+			Engine.Call (so, "Awake");
+			Engine.Call (so, "OnEnable");
 			return so;
 		}
 	}
@@ -252,8 +240,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
 		internal bool done;
 		internal int readyFrame;

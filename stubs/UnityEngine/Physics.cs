@@ -241,7 +241,7 @@ namespace UnityEngine
 			if (!self || !other || !self.gameObject.activeInHierarchy) return;
 			foreach (var c in self.gameObject.components.ToArray ()) {
 				var b = c as MonoBehaviour;
-				if (b != null && b.isEnabled && b.awoken && !b.destroyed) Engine.Call (b, message, other, true);
+				if (b != null && b.isEnabled && b.awoken && !b.destroyed) Engine.Call (b, message, other);
 			}
 		}
 	}

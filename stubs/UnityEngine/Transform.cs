@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform> ();
-		Transform parentTransform;
+		internal Transform parentTransform;
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
@@ -62,19 +62,13 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
 		public Vector3 InverseTransformPoint (Vector3 p)
 		{
 			Vector3 s = lossyScale, v = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (Div (v.x, s.x), Div (v.y, s.y), Div (v.z, s.z));
 		}
-		public void Translate (Vector3 v) { Translate (v, Space.Self); }
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z), Space.Self); }
 		public void Translate (Vector3 v, Space space) { position += space == Space.Self ? rotation * v : v; }
-		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler (euler); }
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
 		public void LookAt (Transform target) { LookAt (target.position); }
 		public void LookAt (Vector3 point)
 		{
