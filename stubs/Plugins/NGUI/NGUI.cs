@@ -33,7 +33,6 @@ public class EventDelegate
 		list.Add (d);
 		return d;
 	}
-	public static void Set (List<EventDelegate> list, Callback callback) { list.Clear (); Add (list, callback); }
 	public static void Execute (List<EventDelegate> list) { foreach (var d in list.ToArray ()) d.Execute (); }
 }
 
@@ -56,7 +55,6 @@ public class UILabel : UIWidget
 
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate> ();
 	public Color defaultColor = Color.white;
 	string normal;
@@ -65,14 +63,11 @@ public class UIButton : MonoBehaviour
 		get { return normal; }
 		set { normal = value; var s = GetComponent<UISprite> (); if (s != null) s.spriteName = value; }
 	}
-	public bool isEnabled { get { return enabled; } set { enabled = value; } }
 
 	void OnClick ()
 	{
 		if (!enabled) return;
-		current = this;
 		EventDelegate.Execute (onClick);
-		current = null;
 	}
 }
 
@@ -80,7 +75,7 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public GameObject current, pressed;
+		public GameObject current;
 		public Vector2 pos, delta;
 	}
 	public static GameObject fallThrough;
@@ -91,7 +86,7 @@ public class UICamera : MonoBehaviour
 	public static void Click (GameObject go, Vector2 pos)
 	{
 		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { current = go, pressed = go, pos = pos };
+		currentTouch = new MouseOrTouch { current = go, pos = pos };
 		Input.mousePosition = pos;
 		var target = go ?? fallThrough;
 		if (target) target.SendMessage ("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -102,7 +97,7 @@ public class UICamera : MonoBehaviour
 	public static void Drag (GameObject go, Vector2 delta)
 	{
 		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { current = go, pressed = go, delta = delta };
+		currentTouch = new MouseOrTouch { current = go, delta = delta };
 		var target = go ?? fallThrough;
 		if (target) target.SendMessage ("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 		currentTouchID = -1;
@@ -111,19 +106,18 @@ public class UICamera : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f, cellHeight = 200f;
-	public bool horizontal = true;
+	public float cellWidth = 200f;
 	public void AddChild (Transform t)
 	{
 		t.parent = transform;
 		Reposition ();
 	}
-	/// <summary>Lays the children out in a row (or column), one cell apart.</summary>
+	/// <summary>Lays the children out in a row, one cell apart.</summary>
 	public void Reposition ()
 	{
 		int i = 0;
 		foreach (Transform child in transform)
-			if (child.gameObject.activeSelf) child.localPosition = horizontal ? new Vector3 (cellWidth * i++, 0, 0) : new Vector3 (0, -cellHeight * i++, 0);
+			if (child.gameObject.activeSelf) child.localPosition = new Vector3 (cellWidth * i++, 0, 0);
 	}
 }
 

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo, spring, punch }
+	public enum EaseType { easeInQuad, easeInSine, easeOutSine, easeInOutSine, easeOutExpo }
 	enum Kind { Move, Scale, Shake, Value, Fade }
 
 	Kind kind;
@@ -32,7 +32,7 @@ public class iTween : MonoBehaviour
 		t.args = args;
 		if (args.Contains ("time")) t.time = ToFloat (args ["time"]);
 		if (args.Contains ("delay")) t.delay = ToFloat (args ["delay"]);
-		if (args.Contains ("easetype")) t.ease = args ["easetype"] is string ? (EaseType)Enum.Parse (typeof(EaseType), (string)args ["easetype"]) : (EaseType)args ["easetype"];
+		if (args.Contains ("easetype")) t.ease = (EaseType)args ["easetype"];
 		t.local = args.Contains ("islocal") && (bool)args ["islocal"];
 		if (kind == Kind.Scale && args.Contains ("from")) t.Begin ();
 	}
@@ -44,13 +44,12 @@ public class iTween : MonoBehaviour
 	public static void ShakePosition (GameObject target, Hashtable args) { Launch (target, args, Kind.Shake); }
 	public static void ValueTo (GameObject target, Hashtable args) { Launch (target, args, Kind.Value); }
 	public static void FadeTo (GameObject target, Hashtable args) { Launch (target, args, Kind.Fade); }
-	public static void Stop (GameObject target) { foreach (var t in target.GetComponents<iTween> ()) Destroy (t); }
 
 	static float ToFloat (object o) { return Convert.ToSingle (o); }
 
-	Vector3 Target (Vector3 current, string whole)
+	Vector3 Target (Vector3 current)
 	{
-		Vector3 v = args.Contains (whole) ? (args [whole] is Transform ? ((Transform)args [whole]).position : (Vector3)args [whole]) : current;
+		Vector3 v = args.Contains ("position") ? (Vector3)args ["position"] : current;
 		if (args.Contains ("x")) v.x = ToFloat (args ["x"]);
 		if (args.Contains ("y")) v.y = ToFloat (args ["y"]);
 		if (args.Contains ("z")) v.z = ToFloat (args ["z"]);
@@ -63,12 +62,12 @@ public class iTween : MonoBehaviour
 	{
 		started = true;
 		switch (kind) {
-		case Kind.Move: from = Position; to = Target (from, "position"); break;
+		case Kind.Move: from = Position; to = Target (from); break;
 		case Kind.Scale:
-			if (args.Contains ("from")) { to = transform.localScale; from = Target (to, "scale"); transform.localScale = from; }
-			else { from = transform.localScale; to = Target (from, "scale"); }
+			if (args.Contains ("from")) { to = transform.localScale; from = Target (to); transform.localScale = from; }
+			else { from = transform.localScale; to = Target (from); }
 			break;
-		case Kind.Shake: from = Position; to = Target (Vector3.zero, "amount"); break;
+		case Kind.Shake: from = Position; to = Target (Vector3.zero); break;
 		case Kind.Value: fromValue = ToFloat (args ["from"]); toValue = ToFloat (args ["to"]); break;
 		case Kind.Fade:
 			var w = GetComponent<UIWidget> ();
@@ -81,15 +80,10 @@ public class iTween : MonoBehaviour
 	float Ease (float t)
 	{
 		switch (ease) {
-		case EaseType.linear: return t;
 		case EaseType.easeInQuad: return t * t;
-		case EaseType.easeOutQuad: return -t * (t - 2);
-		case EaseType.easeInOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
 		case EaseType.easeInSine: return 1 - Mathf.Cos (t * Mathf.PI / 2);
 		case EaseType.easeOutSine: return Mathf.Sin (t * Mathf.PI / 2);
 		case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos (Mathf.PI * t) - 1);
-		case EaseType.easeInExpo: return t == 0 ? 0 : Mathf.Pow (2, 10 * (t - 1));
-		case EaseType.easeInOutExpo: return t == 0 || t == 1 ? t : t < 0.5f ? 0.5f * Mathf.Pow (2, 20 * t - 10) : 1 - 0.5f * Mathf.Pow (2, -20 * t + 10);
 		default: return t == 1 ? 1 : 1 - Mathf.Pow (2, -10 * t);
 		}
 	}
@@ -121,7 +115,6 @@ public class iTween : MonoBehaviour
 	void Send (string key, object value)
 	{
 		if (!args.Contains (key)) return;
-		var target = args.Contains (key + "target") ? (GameObject)args [key + "target"] : gameObject;
-		target.SendMessage ((string)args [key], value, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage ((string)args [key], value, SendMessageOptions.DontRequireReceiver);
 	}
 }
