@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum AnimatorConditionMode { If, IfNot, Greater, Less, Equals, NotEqual }
+	public enum AnimatorConditionMode { If, IfNot, Equals }
 
 	public class AnimatorCondition
 	{
@@ -116,10 +116,6 @@ namespace UnityEngine
 	{
 		internal string name;
 		public int shortNameHash { get { return Animator.StringToHash (name ?? ""); } }
-		public int nameHash { get { return Animator.StringToHash ("Base Layer." + name); } }
-		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool loop { get; internal set; }
 		public bool IsName (string n) { return n == name || n == "Base Layer." + name; }
 	}
 
@@ -131,7 +127,6 @@ namespace UnityEngine
 		[NonSerialized] HashSet<string> triggers = new HashSet<string> ();
 		[NonSerialized] AnimatorState current;
 		[NonSerialized] float stateTime;
-		public float speed = 1f;
 		/// <summary>Switched off (or its object deactivated), it goes back to the default state and parameters.</summary>
 		internal override void OnActivation (bool on) { if (!on) { current = null; stateTime = 0; values.Clear (); triggers.Clear (); } }
 
@@ -162,33 +157,28 @@ namespace UnityEngine
 		public T GetBehaviour<T> () where T : StateMachineBehaviour { return Instances.OfType<T> ().FirstOrDefault (); }
 		public void SetBool (string name, bool value) { values [name] = value ? 1 : 0; }
 		public void SetInteger (string name, int value) { values [name] = value; }
-		public void SetFloat (string name, float value) { values [name] = value; }
-		public float GetFloat (string name) { float v; values.TryGetValue (name, out v); return v; }
 		public void SetTrigger (string name) { triggers.Add (name); }
-		public void Play (string state) { Play (state, -1, 0); }
-		public void Play (string state, int layer) { Play (state, layer, 0); }
-		public void Play (string state, int layer, float normalizedTime)
+		public void Play (string state)
 		{
 			if (controller == null) return;
 			var s = controller.States.FirstOrDefault (x => x.name == state);
 			if (s == null) { Debug.LogWarning ("Animator.Play: state '" + state + "' not found"); return; }
-			Enter (s, normalizedTime * s.Length);
+			Enter (s);
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return Info (current); }
 		AnimatorStateInfo Info (AnimatorState s)
 		{
-			if (s == null) return new AnimatorStateInfo ();
-			return new AnimatorStateInfo { name = s.name, length = s.Length, loop = s.loop, normalizedTime = s.Length > 0 ? stateTime / s.Length : 1 };
+			return new AnimatorStateInfo { name = s == null ? null : s.name };
 		}
 
-		void Enter (AnimatorState s, float at)
+		void Enter (AnimatorState s)
 		{
 			if (current != null) {
 				var info = Info (current);
 				foreach (var b in Instances.ToArray ()) b.OnStateExit (this, info, 0);
 			}
 			current = s;
-			stateTime = at;
+			stateTime = 0;
 			var now = Info (current);
 			foreach (var b in Instances.ToArray ()) b.OnStateEnter (this, now, 0);
 		}
@@ -202,10 +192,7 @@ namespace UnityEngine
 				switch (c.mode) {
 				case AnimatorConditionMode.If: if (!(triggers.Contains (c.parameter) || set && v != 0)) return false; break;
 				case AnimatorConditionMode.IfNot: if (set && v != 0) return false; break;
-				case AnimatorConditionMode.Greater: if (!(v > c.threshold)) return false; break;
-				case AnimatorConditionMode.Less: if (!(v < c.threshold)) return false; break;
 				case AnimatorConditionMode.Equals: if (v != c.threshold) return false; break;
-				case AnimatorConditionMode.NotEqual: if (v == c.threshold) return false; break;
 				}
 			}
 			return true;
@@ -218,10 +205,10 @@ namespace UnityEngine
 			if (current == null) {
 				var first = states.FirstOrDefault (s => s.name == controller.Root.defaultState) ?? states.FirstOrDefault ();
 				if (first == null) return;
-				Enter (first, 0);
+				Enter (first);
 			}
 			float before = stateTime, len = current.Length;
-			stateTime += dt * speed;
+			stateTime += dt;
 			foreach (var e in current.events) {
 				float a = before, b = stateTime;
 				if (current.loop && len > 0) { a %= len; b = a + (b - before); }
@@ -234,7 +221,7 @@ namespace UnityEngine
 				if (!Holds (t)) continue;
 				foreach (var c in t.conditions) triggers.Remove (c.parameter);
 				var next = states.FirstOrDefault (s => s.name == t.to);
-				if (next != null) Enter (next, 0);
+				if (next != null) Enter (next);
 				break;
 			}
 		}

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 
 	public abstract class Collider : Component
 	{
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public bool enabled { get { return on; } set { on = value; Physics.Changed (); } }
 		public bool isTrigger;
 		public Vector3 center;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody> (); } }
 		/// <summary>The world-space box (rotation ignored).</summary>
 		public Bounds bounds { get { return new Bounds (transform.TransformPoint (center), Vector3.Scale (LocalSize, Abs (transform.lossyScale))); } }
 		internal abstract Vector3 LocalSize { get; }
@@ -99,9 +98,6 @@ namespace UnityEngine
 			if (cc != null && cc.enabled) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Math.Max (0, 1 - drag * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 			Vector3 move = velocity * dt;
 			transform.position += move;
 			var own = GetComponents<Collider> ().FirstOrDefault (c => c.Live && !c.isTrigger);
@@ -129,9 +125,7 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
@@ -179,12 +173,7 @@ namespace UnityEngine
 			return All ().Where (c => !c.isTrigger && c.gameObject != self.gameObject && !(c is CharacterController) && c.GetComponent<Rigidbody> () == null);
 		}
 
-		public static bool Raycast (Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast (new Ray (origin, direction), out h, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast (new Ray (origin, direction), out h, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast (new Ray (origin, direction), out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast (new Ray (origin, direction), out hit, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast (new Ray (origin, direction), out hit, maxDistance, layerMask); }
-		public static bool Raycast (Ray ray, out RaycastHit hit) { return Raycast (ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance) { return Raycast (ray, out hit, maxDistance, DefaultRaycastLayers); }
 		/// <summary>The nearest collider hit within maxDistance; colliders that contain the origin are skipped.</summary>
 		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
@@ -203,7 +192,7 @@ namespace UnityEngine
 				if (b.Contains (ray.origin) || !b.IntersectRay (ray, out d) || d > best) continue;
 				best = d;
 				found = true;
-				hit = new RaycastHit { collider = c, point = ray.GetPoint (d), distance = d };
+				hit = new RaycastHit { collider = c, point = ray.GetPoint (d) };
 			}
 			return found;
 		}
