@@ -8,36 +8,26 @@ using State = BattleController.BattleState;
 
 public class BattleEndTests
 {
-	static BattleController Battle { get { return GameObject.Find ("/Root").GetComponent<BattleController> (); } }
 	static GameObject Popup (string path) { return GameObject.Find ("/PopupUIRoot").transform.Find (path).gameObject; }
 	static bool Paused (string root) { return GameObject.Find (root).GetComponent<Pausable> ().pausing; }
-	static string Sprites (string path) { return string.Join (" ", Play.Find (path).GetComponentsInChildren<UISprite> ().Select (s => s.spriteName)); }
 	static string Records { get { return PlayerPrefs.GetString ("MISSION"); } }
-
-	static void Until (Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done (); i++) Engine.Step ();
-		Assert.True (done (), "not within " + seconds + " s");
-	}
 
 	/// <summary>A new battle (random seed 1, tutorial cleared), playing.</summary>
 	static BattleController Start ()
 	{
-		UnityEngine.Random.InitState (1);
-		Play.Start ("SlotBattle");
-		ResultData.Instance.SetTutorialCleaed (true);
-		Play.Wait (3.1f);
-		return Battle;
+		Play.StartBattle ();
+		Play.Wait (3.05f);
+		return Play.Battle;
 	}
 
 	/// <summary>Ends the battle playing at that mission: the player left at 1 HP, the next hit kills.</summary>
 	static BattleController Lose (int mission, bool toResult = true)
 	{
-		var b = Battle;
-		Until (() => b.NowState == State.Playing, 4);
+		var b = Play.Battle;
+		Play.Until (() => b.NowState == State.Playing, 4);
 		b.MissionCount = mission;
 		b.player.GetComponent<CharacterStatusManager> ().HP = 1;
-		Until (() => b.NowState == State.End, 15);
+		Play.Until (() => b.NowState == State.End, 15);
 		if (toResult) Play.Wait (5.1f);
 		return b;
 	}
@@ -56,9 +46,9 @@ public class BattleEndTests
 		Play.Wait (3.3f);
 		Assert.False (Popup ("ResultPopup").activeSelf);
 		Play.Wait (0.2f);
-		Assert.Equal ("score_1 score_2", Sprites ("PopupUIRoot/ResultPopup/MIssionNumPosition"));
-		Assert.Matches ("^tips_0[1-8]$", Sprites ("PopupUIRoot/ResultPopup/tipsText"));
-		Assert.Equal ("ico_bg_newrecoad2", Sprites ("PopupUIRoot/ResultPopup/ScoreLabel"));
+		Assert.Equal ("score_1 score_2", Play.Sprites ("PopupUIRoot/ResultPopup/MIssionNumPosition"));
+		Assert.Matches ("^tips_0[1-8]$", Play.Sprites ("PopupUIRoot/ResultPopup/tipsText"));
+		Assert.Equal ("ico_bg_newrecoad2", Play.Sprites ("PopupUIRoot/ResultPopup/ScoreLabel"));
 		Assert.True (Play.Find ("PopupUIRoot/ResultPopup/NewRecordEffect").GetComponent<ParticleSystem> ().isPlaying);
 		Assert.Equal ("12,0,0", Records);
 		Assert.Equal ((int)b.PlayerDistance, PlayerPrefs.GetInt ("DISTANCE"));
@@ -81,7 +71,7 @@ public class BattleEndTests
 			Lose (c.Item1);
 			Assert.Equal (c.Item2, Records);
 		}
-		Assert.Equal ("ico_bg_score", Sprites ("PopupUIRoot/ResultPopup/ScoreLabel")); // 10 beats no best
+		Assert.Equal ("ico_bg_score", Play.Sprites ("PopupUIRoot/ResultPopup/ScoreLabel")); // 10 beats no best
 		Assert.False (Popup ("ResultPopup/NewRecordEffect").activeSelf);
 		var saved = Application.persistentDataPath;
 		Engine.Reset (); // the host restarts on the same folder
@@ -101,7 +91,7 @@ public class BattleEndTests
 		SlotMachine.Instance.StoppingShift = 0;
 		Play.Click ("BattleUIRoot/UpperUI/PauseButton");
 		Assert.True (Paused ("/Root") && Paused ("/SlotReel"));
-		Assert.Equal ("score_" + b.MissionCount, Sprites ("PopupUIRoot/PausePopup/Pausing/MIssionNumPositionPause"));
+		Assert.Equal ("score_" + b.MissionCount, Play.Sprites ("PopupUIRoot/PausePopup/Pausing/MIssionNumPositionPause"));
 		var player = b.player.transform.position;
 		var enemy = GameObject.Find ("enemy1").transform.position;
 		Play.Wait (1);
@@ -188,19 +178,19 @@ public class BattleEndTests
 		Assert.NotEqual (0, CommonData.Instance.GetCoin ());
 		Play.Click ("PopupUIRoot/ResultPopup/RetryButton");
 		Assert.Equal (0, CommonData.Instance.GetCoin ());
-		Until (() => !first, 1); // after the fade, a new battle
+		Play.Until (() => !first, 1); // after the fade, a new battle
 		Engine.Step ();
-		Assert.Equal (1, Battle.MissionCount);
+		Assert.Equal (1, Play.Battle.MissionCount);
 		Lose (3);
 		Play.Click ("PopupUIRoot/ResultPopup/StandByButton");
-		Until (() => Application.loadedLevelName == "StandBy", 1);
+		Play.Until (() => Application.loadedLevelName == "StandBy", 1);
 	}
 
 	[Fact]
 	public void GameOverEventCountsMissionsInTens ()
 	{
 		Play.Start ("SlotBattle");
-		var b = Battle;
+		var b = Play.Battle;
 		var call = typeof(PopupUIRoot).GetMethod ("callFlurryGameOver", BindingFlags.Instance | BindingFlags.NonPublic);
 		foreach (var c in new[] { Tuple.Create (0, 0), Tuple.Create (9, 0), Tuple.Create (37, 30) }) {
 			b.MissionCount = c.Item1;

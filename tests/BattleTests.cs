@@ -7,32 +7,15 @@ using State = CharacterMoveController.CharacterState;
 
 public class BattleTests
 {
-	static BattleController Battle { get { return GameObject.Find ("/Root").GetComponent<BattleController> (); } }
-	static GameObject Player { get { return Battle.player; } }
+	static GameObject Player { get { return Play.Battle.player; } }
 	static CharacterMoveController Mover (GameObject go) { return go.GetComponent<CharacterMoveController> (); }
 	static CharacterStatusManager Status (GameObject go) { return go.GetComponent<CharacterStatusManager> (); }
 	static GameObject[] Enemies { get { return GameObject.FindGameObjectsWithTag ("Enemy"); } }
 	/// <summary>The stage's section (7.5 wide) an enemy stands in.</summary>
 	static int Section (GameObject e) { return (int)Math.Floor ((e.transform.position.x - 0.1f) / 7.5f); }
-	static string Sprites (string path) { return string.Join (" ", Play.Find (path).GetComponentsInChildren<UISprite> ().Select (s => s.spriteName)); }
 
-	/// <summary>A new battle (random seed 1), the tutorial already cleared unless asked; the spawned
-	/// characters started.</summary>
-	static BattleController Start (bool tutorialCleared = true)
-	{
-		UnityEngine.Random.InitState (1);
-		Play.Start ("SlotBattle");
-		if (tutorialCleared) ResultData.Instance.SetTutorialCleaed (true);
-		Play.Wait (0.05f);
-		return Battle;
-	}
+	static BattleController Start (bool tutorialCleared = true) { return Play.StartBattle (false, tutorialCleared); }
 
-	/// <summary>Runs frames until done holds, for at most that much game time.</summary>
-	static void Until (Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done (); i++) Engine.Step ();
-		Assert.True (done (), "not within " + seconds + " s");
-	}
 
 	/// <summary>A touch on the battle field over that world point.</summary>
 	static void Tap (Vector3 world)
@@ -62,8 +45,8 @@ public class BattleTests
 		Assert.Equal (150, Status (boss).HP); // a slug, ten times its 15
 		Assert.Equal (BattleController.BattleState.Start, b.NowState);
 		Assert.Equal (10, Play.Find ("BattleUIRoot/UpperUI/Progress/Panel/MaterContainer").transform.childCount);
-		Assert.Equal ("ico_boss", Sprites ("BattleUIRoot/UpperUI/Progress/Panel/BossIconContainer"));
-		Assert.Equal ("txt1 txt0 txt0 txt_slash txt1 txt0 txt0", Sprites ("BattleUIRoot/UpperUI/HP/HpCount"));
+		Assert.Equal ("ico_boss", Play.Sprites ("BattleUIRoot/UpperUI/Progress/Panel/BossIconContainer"));
+		Assert.Equal ("txt1 txt0 txt0 txt_slash txt1 txt0 txt0", Play.Sprites ("BattleUIRoot/UpperUI/HP/HpCount"));
 		Play.Find ("BattleUIRoot/MissionStart");
 		Play.Wait (3.1f);
 		Assert.Equal (BattleController.BattleState.Playing, b.NowState);
@@ -76,20 +59,20 @@ public class BattleTests
 		Start ();
 		var enemy = GameObject.Find ("enemy1"); // the first enemy is a turtle: ATTACK 5, DEFENCE 3
 		Status (enemy).HP = 100;
-		Until (() => Status (enemy).HP < 100, 10);
+		Play.Until (() => Status (enemy).HP < 100, 10);
 		Assert.Equal (93, Status (enemy).HP); // 10 × 1.0 × 1 − 3 × 1
 		Assert.Same (enemy, Mover (Player).AttackTarget);
 		Assert.InRange (enemy.transform.position.x - Player.transform.position.x, 1, Mover (Player).AttackRange + 1);
-		Assert.Equal ("damage_n7", Sprites ("BattleUIRoot/DamegeCounterContainer/Counter"));
+		Assert.Equal ("damage_n7", Play.Sprites ("BattleUIRoot/DamegeCounterContainer/Counter"));
 		Assert.Contains (GameObject.FindObjectsOfType<ParticleSystem> (), p => p.name == "30_eff_N_hit_base01(Clone)" && p.isPlaying);
-		Until (() => Status (Player).HP < 100, 10);
+		Play.Until (() => Status (Player).HP < 100, 10);
 		Assert.Equal (97, Status (Player).HP); // 5 − 2
 		Assert.Equal (BattleCameraController.CameraState.Shake, Camera.main.GetComponent<BattleCameraController> ().NowState);
-		Until (() => Battle.NowState == BattleController.BattleState.Playing, 3); // the HUD follows while playing
+		Play.Until (() => Play.Battle.NowState == BattleController.BattleState.Playing, 3); // the HUD follows while playing
 		Engine.Step ();
 		int hp = Status (Player).HP;
 		Assert.Equal (hp / 100f, Play.Find ("BattleUIRoot/UpperUI/HP/ClipMask/gauge").transform.localScale.x, 3);
-		Assert.Equal (string.Join (" ", (hp + "/100").Select (c => c == '/' ? "txt_slash" : "txt" + c)), Sprites ("BattleUIRoot/UpperUI/HP/HpCount"));
+		Assert.Equal (string.Join (" ", (hp + "/100").Select (c => c == '/' ? "txt_slash" : "txt" + c)), Play.Sprites ("BattleUIRoot/UpperUI/HP/HpCount"));
 	}
 
 	[Fact]
@@ -99,15 +82,15 @@ public class BattleTests
 		Status (Player).CRITICAL = 0;
 		Status (GameObject.Find ("enemy2")).HP = 1000; // the next one lives on, so no other coins come
 		var enemy = GameObject.Find ("enemy1"); // a turtle: 3 coins
-		Until (() => Mover (enemy).NowState == State.Dead, 15);
+		Play.Until (() => Mover (enemy).NowState == State.Dead, 15);
 		Assert.Equal (new Vector3 (10, 5, 0), enemy.GetComponent<Rigidbody> ().velocity); // away from the player
 		var coins = GameObject.FindGameObjectsWithTag ("Coin");
 		Assert.Equal (3, coins.Length);
-		Until (() => !enemy.activeSelf, 2);
+		Play.Until (() => !enemy.activeSelf, 2);
 		Assert.Contains (GameObject.FindObjectsOfType<ParticleSystem> (), p => p.name == "30_eff_N_enemybreak01(Clone)" && p.isPlaying);
-		Until (() => CommonData.Instance.GetCoin () == 3, 3);
-		Until (() => coins.All (c => !c.activeSelf), 1);
-		Assert.Equal ("score_0 score_0 score_0 score_3", Sprites ("BattleUIRoot/Coin/CoinNumPosition"));
+		Play.Until (() => CommonData.Instance.GetCoin () == 3, 3);
+		Play.Until (() => coins.All (c => !c.activeSelf), 1);
+		Assert.Equal ("score_0 score_0 score_0 score_3", Play.Sprites ("BattleUIRoot/Coin/CoinNumPosition"));
 	}
 
 	[Fact]
@@ -122,10 +105,10 @@ public class BattleTests
 		Play.Wait (1.5f);
 		Player.transform.position = new Vector3 (50, 0, 0);
 		Debug.Logged += log;
-		try { Until (() => b.NowState == BattleController.BattleState.StageEnd, 5); } finally { Debug.Logged -= log; }
+		try { Play.Until (() => b.NowState == BattleController.BattleState.StageEnd, 5); } finally { Debug.Logged -= log; }
 		Assert.Equal (8, b.MissionCount); // one a section passed
-		Assert.Equal ("txt7", Sprites ("BattleUIRoot/CurrentMission/NumA"));
-		Assert.Equal ("txt8", Sprites ("BattleUIRoot/CurrentMission/NumB"));
+		Assert.Equal ("txt7", Play.Sprites ("BattleUIRoot/CurrentMission/NumA"));
+		Assert.Equal ("txt8", Play.Sprites ("BattleUIRoot/CurrentMission/NumB"));
 		Assert.Contains ("Social.ReportProgress ACHIEVEMENT_ID_5 100", logs);
 		Play.Wait (2.1f);
 		Assert.Equal (9, b.MissionCount);
@@ -144,7 +127,7 @@ public class BattleTests
 		Engine.Step ();
 		Assert.True (b.BackAttack);
 		int count = b.EnemyCount;
-		Until (() => !b.BackAttack, 5);
+		Play.Until (() => !b.BackAttack, 5);
 		var back = GameObject.Find ("enemy" + (count + 1));
 		Assert.Same (Player, Mover (back).AttackTarget);
 		Assert.Equal (Player.transform.position.x - 2.5f, back.transform.position.x, 1);
@@ -167,7 +150,7 @@ public class BattleTests
 		Tap (point);
 		Assert.Equal (point.x, mover.TapTarget.x, 1);
 		Play.Find ("BattleUIRoot/TouchArea/TargetPointCursor");
-		Until (() => mover.TapTarget == Vector3.zero, 3);
+		Play.Until (() => mover.TapTarget == Vector3.zero, 3);
 		Assert.Equal (point.x, Player.transform.position.x, 0);
 		Engine.Step ();
 		Assert.Null (GameObject.Find ("BattleUIRoot/TouchArea/TargetPointCursor"));
@@ -313,7 +296,7 @@ public class BattleTests
 	{
 		UnityEngine.Random.InitState (1);
 		Play.Start ("SlotBattle");
-		Battle.MissionCount = 143; // the start adds one: mission 144 looks up mission 16's boss
+		Play.Battle.MissionCount = 143; // the start adds one: mission 144 looks up mission 16's boss
 		Engine.Step ();
 		var enemies = Enemies;
 		Assert.All (enemies, e => Assert.Equal (19, Status (e).LV)); // 144 / 8 + 1

@@ -42,12 +42,6 @@ public class LibraryTests
 		return Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "player-" + Guid.NewGuid ().ToString ("N"));
 	}
 
-	static void Until (Func<bool> done, float seconds = 10)
-	{
-		for (float t = 0; !done () && t < seconds; t += Engine.FrameTime) Engine.Step ();
-		Assert.True (done (), "timed out");
-	}
-
 	static string Url (StubWebServer s, string path) { return "http://127.0.0.1:" + s.Port + path; }
 
 	static void Put (string root, string path, string text)
@@ -91,7 +85,7 @@ public class LibraryTests
 			task.OnFinish += () => finished = true;
 			task.OnProgress += (done, total) => progress.Add (done + "/" + total);
 			ResourceManager.Instance.RegistResourceTask (task);
-			Until (() => finished);
+			Play.Until (() => finished);
 			Assert.True (models.All (m => m.IsLoaded ()));
 			lock (requests) return models.Select (m => Encoding.UTF8.GetString (m.GetBinaryData ())).Concat (requests).ToArray ();
 		};
@@ -119,7 +113,7 @@ public class LibraryTests
 		Exception error = null;
 		task.OnError += e => error = e;
 		ResourceManager.Instance.RegistResourceTask (task);
-		Until (() => error != null);
+		Play.Until (() => error != null);
 		Assert.IsType<LorrorenHttpException> (error);
 		Assert.Equal ("404 Not Found", error.Message);
 		Assert.Equal ("Hello from the resource server.\n", Encoding.UTF8.GetString (models [0].GetBinaryData ()));
@@ -136,7 +130,7 @@ public class LibraryTests
 		bool finished = false;
 		task.OnFinish += () => finished = true;
 		ResourceManager.Instance.RegistResourceTask (task);
-		Until (() => finished);
+		Play.Until (() => finished);
 		Assert.Equal ("2", ResourceManager.Instance.GetHash ("text/a.txt"));
 		Assert.Null (ResourceManager.Instance.GetHash ("text/b.txt"));
 		Assert.Contains (Play.Logs, l => l.StartsWith ("Exception: System.IndexOutOfRangeException"));
@@ -190,10 +184,10 @@ public class LibraryTests
 		form.AddField ("name", "value");
 		URLConnection.sessionId = "s1";
 		URLConnection.StartConnection (url, null, w => answers.Add (w.text), null, null, form);
-		Until (() => answers.Count == 1);
+		Play.Until (() => answers.Count == 1);
 		URLConnection.sessionId = null;
 		URLConnection.StartConnection (url, null, w => answers.Add (w.text), null, new Dictionary<string, string> { { "X-Game", "1" } }, null, Encoding.ASCII.GetBytes ("raw"));
-		Until (() => answers.Count == 2);
+		Play.Until (() => answers.Count == 2);
 		Assert.Equal (new[] { "ok", "ok" }, answers);
 		Assert.StartsWith ("POST /api ", requests [0]);
 		Assert.Contains ("Cookie: PHPSESSID=s1;\n", requests [0]);
@@ -206,10 +200,10 @@ public class LibraryTests
 		Assert.EndsWith ("\n\nraw", requests [1]);
 
 		URLConnection.StartConnection (Url (Play.Server, "/resources/text/bye.txt"), null, w => answers.Add (w.text), null, methodType: URLConnection.HttpRequestMethodType.GET);
-		Until (() => answers.Count == 3);
+		Play.Until (() => answers.Count == 3);
 		Assert.Equal ("Goodbye from the resource server.\n", answers [2]);
 		URLConnection.StartConnection (Url (Play.Server, "/resources/none"), null, w => answers.Add (w.text), e => error = e, methodType: URLConnection.HttpRequestMethodType.GET);
-		Until (() => error != null);
+		Play.Until (() => error != null);
 		Assert.IsType<LorrorenHttpException> (error);
 		Assert.Equal ("404 Not Found", error.Message);
 		Assert.Equal (3, answers.Count);
@@ -226,7 +220,7 @@ public class LibraryTests
 		Exception error = null;
 		bool answered = false;
 		URLConnection.StartConnection ("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/", null, w => answered = true, e => error = e);
-		Until (() => error != null, 20);
+		Play.Until (() => error != null, 20);
 		Assert.IsType<LorrorenHttpException> (error);
 		Assert.Equal ("408 Request Timeout", error.Message);
 		Assert.InRange (Time.time, 15f, 15.2f);
@@ -243,9 +237,9 @@ public class LibraryTests
 		APIClient.RegistAPI (new Get (Url (Play.Server, "/resources/text/hello.txt"), log));
 		var task = new Task (new Get (Url (Play.Server, "/resources/none"), log), new Get (Url (Play.Server, "/resources/text/bye.txt"), log));
 		task.Run ();
-		Until (() => log.Count > 0);
+		Play.Until (() => log.Count > 0);
 		Assert.True (task.IsWorking);
-		Until (() => !APIClient.IsWorking);
+		Play.Until (() => !APIClient.IsWorking);
 		Assert.Equal (new[] { "Hello from the resource server.", "404 Not Found", "Goodbye from the resource server." }, log);
 	}
 

@@ -38,4 +38,26 @@ public static class Play
 	public static void Click (string path) { var go = Find (path); Engine.Step (() => UICamera.Click (go, Vector2.zero)); }
 
 	public static void Key () { Input.PressKey (KeyCode.Escape); Engine.Step (); }
+
+	/// <summary>Runs frames until done holds, for at most that much game time.</summary>
+	public static void Until (Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 60 && !done (); i++) Engine.Step ();
+		Assert.True (done (), "not within " + seconds + " s");
+	}
+
+	public static BattleController Battle { get { return GameObject.Find ("/Root").GetComponent<BattleController> (); } }
+
+	/// <summary>A new battle (random seed 1), the tutorial cleared unless asked; the spawned characters started.</summary>
+	public static BattleController StartBattle (bool debug = false, bool tutorialCleared = true)
+	{
+		UnityEngine.Random.InitState (1);
+		Start ("SlotBattle", debug);
+		if (tutorialCleared) ResultData.Instance.SetTutorialCleaed (true);
+		Wait (0.05f);
+		return Battle;
+	}
+
+	/// <summary>The sprite names under path, in order.</summary>
+	public static string Sprites (string path) { return string.Join (" ", System.Linq.Enumerable.Select (Find (path).GetComponentsInChildren<UISprite> (), s => s.spriteName)); }
 }

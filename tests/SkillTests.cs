@@ -6,9 +6,8 @@ using Xunit;
 
 public class SkillTests
 {
-	static BattleController Battle { get { return GameObject.Find ("/Root").GetComponent<BattleController> (); } }
 	static CharacterStatusManager Status (GameObject go) { return go.GetComponent<CharacterStatusManager> (); }
-	static CharacterStatusManager Hero { get { return Status (Battle.player); } }
+	static CharacterStatusManager Hero { get { return Status (Play.Battle.player); } }
 	/// <summary>The skill categories by number, as the icons' names begin.</summary>
 	static readonly string[] Kinds = { "fire", "water", "wind", "sword", "shield", "staff", "heart", "seven" };
 	static readonly Color LineColour = new Color (85 / 255f, 1, 204 / 255f);
@@ -16,16 +15,7 @@ public class SkillTests
 	/// <summary>A new battle (random seed 1) with the tutorial cleared; the spawned characters started.</summary>
 	static void Start (bool debug = false)
 	{
-		UnityEngine.Random.InitState (1);
-		Play.Start ("SlotBattle", debug);
-		ResultData.Instance.SetTutorialCleaed (true);
-		Play.Wait (0.05f);
-	}
-
-	static void Until (Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done (); i++) Engine.Step ();
-		Assert.True (done (), "not within " + seconds + " s");
+		Play.StartBattle (debug);
 	}
 
 	/// <summary>The first enemy, once the player fights it; normal hits do no enemy harm, so only skills count.</summary>
@@ -38,7 +28,7 @@ public class SkillTests
 		}
 		Hero.CRITICAL = 0;
 		var enemy = GameObject.Find ("enemy1");
-		Until (() => Battle.player.GetComponent<CharacterMoveController> ().AttackTarget == enemy, 10);
+		Play.Until (() => Play.Battle.player.GetComponent<CharacterMoveController> ().AttackTarget == enemy, 10);
 		return enemy;
 	}
 
@@ -69,7 +59,7 @@ public class SkillTests
 		var enemy = GameObject.Find ("enemy1");
 		Status (enemy).HP = 1;
 		Status (enemy).DROP_ITEM = 4; // a 7 stone: the special panel, 15 s
-		Until (() => GameObject.FindGameObjectsWithTag ("Item").Length == 1, 10);
+		Play.Until (() => GameObject.FindGameObjectsWithTag ("Item").Length == 1, 10);
 		var stone = GameObject.FindGameObjectWithTag ("Item");
 		Play.Wait (0.8f);
 		var marker = UnityEngine.Object.FindObjectOfType<GetItemCursorController> ();
@@ -79,7 +69,7 @@ public class SkillTests
 		var over = marker.uiCamera.ViewportToWorldPoint (Camera.main.WorldToViewportPoint (stone.transform.position));
 		Assert.Equal (new Vector3 (over.x, over.y, 0), marker.transform.position);
 
-		Until (() => Battle.NowState == BattleController.BattleState.Playing, 3); // taps count from then
+		Play.Until (() => Play.Battle.NowState == BattleController.BattleState.Playing, 3); // taps count from then
 		var area = Play.Find ("BattleUIRoot/TouchArea");
 		Engine.Step (() => UICamera.Click (area, Camera.main.WorldToScreenPoint (stone.transform.position)));
 		Assert.False (stone.activeSelf);
@@ -161,10 +151,10 @@ public class SkillTests
 		Click (fire);
 		Engine.Step ();
 		Assert.True (fire == null && spare != null); // one at a time
-		var motion = Battle.player.GetComponent<Animator> ();
-		Assert.True (InState (Battle.player, "ghostability"));
+		var motion = Play.Battle.player.GetComponent<Animator> ();
+		Assert.True (InState (Play.Battle.player, "ghostability"));
 		Assert.Equal ("30_mot_pl_skl_001", ((AnimatorOverrideController)motion.runtimeAnimatorController).clips.Single (c => c.overrideClip != null).overrideClip.name);
-		Until (() => Status (enemy).HP < hp, 1);
+		Play.Until (() => Status (enemy).HP < hp, 1);
 		Assert.Equal (hp - 45, Status (enemy).HP); // fire's area: 10 × 1 × level 1 × 4.5
 
 		Play.Wait (4);
@@ -175,27 +165,27 @@ public class SkillTests
 		Click (sword); // the whole kind: level 2
 		Assert.Equal ("fire_1 - - - - -", Slots ());
 		Assert.Equal (new[] { 5f, 1, 0 }, new[] { Hero.ATTACK_BUFF, Hero.DEFENCE_BUFF, Hero.CRITICAL_BUFF });
-		Until (() => GameObject.Find ("EffectContainer/PassiveEffect") != null, 1.1f);
+		Play.Until (() => GameObject.Find ("EffectContainer/PassiveEffect") != null, 1.1f);
 		float start = Time.time;
 		Play.Wait (3);
 		CommonData.Instance.Pause ();
 		Play.Wait (2);
 		PopupUIRoot.Instance.Resume ();
-		Until (() => Hero.ATTACK_BUFF == 1, 8);
+		Play.Until (() => Hero.ATTACK_BUFF == 1, 8);
 		Assert.InRange (Time.time - start, 11.9f, 12.1f);
 		Engine.Step ();
 		Assert.Null (GameObject.Find ("EffectContainer/PassiveEffect"));
 
 		hp = Status (enemy).HP;
 		Click (Play.Find ("SlotReel/GAWind")); // the debug path: a wind skill
-		Until (() => Status (enemy).HP < hp, 1);
+		Play.Until (() => Status (enemy).HP < hp, 1);
 		Assert.Equal (hp - 62, Status (enemy).HP); // 10 × 1 × 1 × 6.2
 		Play.Wait (4);
 		Hero.HP = 0;
 		Click (spare);
 		Engine.Step ();
 		Assert.True (spare != null);
-		Assert.NotEqual (CharacterMoveController.CharacterState.Skill, Battle.player.GetComponent<CharacterMoveController> ().NowState);
+		Assert.NotEqual (CharacterMoveController.CharacterState.Skill, Play.Battle.player.GetComponent<CharacterMoveController> ().NowState);
 	}
 
 	[Fact]
@@ -264,15 +254,15 @@ public class SkillTests
 		float[] buff = { 1, 2, 5, 9, 15, 22, 30, 1 };
 		int[] critical = { 0, 10, 24, 40, 58, 78, 98, 0 }, recovery = { 0, 10, 25, 40, 55, 70, 90, 0 };
 		for (int level = 0; level <= 7; level++) {
-			Battle.CallSkill (3, level);
+			Play.Battle.CallSkill (3, level);
 			Assert.Equal (buff [level], Hero.ATTACK_BUFF);
-			Battle.CallSkill (4, level); // each passive first resets the others
+			Play.Battle.CallSkill (4, level); // each passive first resets the others
 			Assert.Equal (new[] { 1, buff [level] }, new[] { Hero.ATTACK_BUFF, Hero.DEFENCE_BUFF });
-			Battle.CallSkill (5, level);
+			Play.Battle.CallSkill (5, level);
 			Assert.Equal (new[] { 1f, 1, critical [level] }, new[] { Hero.ATTACK_BUFF, Hero.DEFENCE_BUFF, Hero.CRITICAL_BUFF });
 			Hero.MAX_HP = 200;
 			Hero.HP = 1;
-			Battle.CallSkill (6, level);
+			Play.Battle.CallSkill (6, level);
 			Assert.Equal (200 + 50 * level, Hero.MAX_HP); // 50 a level, past 6 too
 			Assert.Equal (1 + 2 * recovery [level], Hero.HP); // MAX_HP / 100 × the table's per cent
 		}
@@ -311,8 +301,8 @@ public class SkillTests
 		Foe (attribute);
 		var enemies = GameObject.FindGameObjectsWithTag ("Enemy").Select (Status).ToArray ();
 		float used = Time.time;
-		Battle.CallSkill (skill, 1);
-		Until (() => enemies.Any (e => e.HP < 10000), 2);
+		Play.Battle.CallSkill (skill, 1);
+		Play.Until (() => enemies.Any (e => e.HP < 10000), 2);
 		Assert.All (enemies.Where (e => e.HP < 10000), e => Assert.Equal (10000 - damage, e.HP)); // the first hit on each inside
 		if (skill == 1) Assert.InRange (Time.time - used, 1, 1.1f); // the shot leaves after 1 s
 	}
