@@ -90,7 +90,9 @@ public class LibraryTests
 			lock (requests) return models.Select (m => Encoding.UTF8.GetString (m.GetBinaryData ())).Concat (requests).ToArray ();
 		};
 		Assert.Equal (new[] { "alpha", "beta", "/res/hash.txt", "/res/text/a.txt", "/res/text/b.txt" }, run ());
-		Assert.Equal (new[] { "0/2", "1/2" }, progress.Distinct ());
+		// once a frame while waiting: "1/2" shows only when the second file takes a frame of its own
+		Assert.Equal ("0/2", progress [0]);
+		Assert.Subset (new HashSet<string> { "0/2", "1/2" }, new HashSet<string> (progress));
 		Assert.Equal ("beta", File.ReadAllText (Path.Combine (Application.persistentDataPath, "text/b.txt")));
 
 		// The next launch, same hashes: the saved copies, no resource request (the server's copy changed unseen).
