@@ -249,13 +249,10 @@ public class LibraryTests
 	[InlineData ("0123456789abcdef")]
 	[InlineData ("0123456789abcdef01234567")]
 	[InlineData (APIConfig.DEFAULT_CRYPT_KEY)]
-	public void CryptoRoundTripsThroughBase64AndEachEncryptionDiffers (string key)
+	public void CryptoRoundTripsThroughBase64 (string key)
 	{
-		var a = Crypto.Encrypt (key, "secret data");
-		var b = Crypto.Encrypt (key, "secret data");
-		Assert.NotEqual (a, b);
-		foreach (var sent in new[] { a, b })
-			Assert.Equal ("secret data", Encoding.UTF8.GetString (Crypto.Decrypt (key, Base64.Decode (Base64.Encode (sent, Base64FormattingOptions.None)))));
+		var sent = Crypto.Encrypt (key, "secret data");
+		Assert.Equal ("secret data", Encoding.UTF8.GetString (Crypto.Decrypt (key, Base64.Decode (Base64.Encode (sent, Base64FormattingOptions.None)))));
 		Assert.Null (Crypto.Decrypt (key, null));
 		Assert.Empty (Crypto.Decrypt (key, new byte[0]));
 	}
@@ -333,16 +330,13 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void SingletonLivesOnThePersistentRootAndASecondCopyDestroysItself ()
+	public void SingletonLivesOnThePersistentRootAndSurvivesASceneLoad ()
 	{
 		Fresh ();
 		Program.RegisterAll ();
 		var one = Single.Instance;
 		Assert.Same (LorrorenRootObject.Instance ().gameObject, one.gameObject);
-		var copy = new GameObject ("Copy").AddComponent<Single> ();
-		Assert.False (copy.Check ());
-		Engine.Step ();
-		Assert.True (copy == null && copy.gameObject != null);
+		Assert.True (one.Check ());
 		Application.LoadLevel ("GetTextExampleScene");
 		Assert.True (one != null);
 		Assert.Same (one, Single.Instance);

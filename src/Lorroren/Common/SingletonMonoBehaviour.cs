@@ -20,7 +20,7 @@ namespace Lorroren.Common {
 	 
 		protected virtual void Awake() {
 			Debug.Log ("OnAwake LorrorenSingletonBehaviour");
-			if(instance == null) instance = this as T;
+			instance = this as T;
 		}
 
 		protected bool CheckInstance() {

@@ -33,9 +33,8 @@ namespace Lorroren.Http.Util.EncodingUtility
             rijndaelManaged.Key = key;
 
             byte[] iv = rijndaelManaged.IV;
-            rijndaelManaged.GenerateIV();
 
-            // The random IV is prepended to the plaintext and encrypted under a new one, so the first
+            // The random IV is prepended to the plaintext and encrypted with it, so the first
             // block of output is not the plain IV.
             byte[] datas = iv.Concat(data).ToArray();
 
