@@ -1,6 +1,6 @@
 // The battle's prefabs under the Resources paths the scripts load (player, weapon, enemies, effects,
 // coin and stones, counters, cursors, skill effects) and the animator controllers they play, and the skill
-// icons the slot side would make. Stats are inspector values.
+// icons the slot game's stand-in makes. Stats are inspector values.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -19,13 +19,16 @@ public static class BattlePrefabs
 			Engine.RegisterAsset (P + "Enemy/30_mod_en0" + i + "_000", () => Enemy (type, hp, attack, defence, coin));
 		}
 		Engine.RegisterAsset (P + "Weapon/W001", () => Weapon ("W001", "Damage (Player)", 3f));
-		foreach (var name in new[] { "30_eff_N_hit_base01", "30_eff_N_hit_base02", "30_eff_N_dmage01", "30_eff_N_dmage02",
-			"30_eff_N_enemybreak01", "30_eff_N_enemybreak02", "eff_item_get", "UIEffect/WarpZoneEffect", "UIEffect/FuttobiSmoke",
-			"SkillFire/30_eff_skl_sd00_001", "SkillWater/30_eff_skl_sd01_001", "SkillWater/30_eff_skl_sd01_001_icerock",
-			"SkillWater/30_eff_skl_sd01_001_icerock_break", "SkillWind/30_eff_skl_bw01_001" }) {
+		// the effects the scripts only instantiate play on awake, as their assets do; the others wait for Play
+		var onAwake = new[] { "eff_item_get", "UIEffect/FuttobiSmoke", "SkillFire/30_eff_skl_sd00_001", "SkillWater/30_eff_skl_sd01_001_icerock_break" };
+		foreach (var name in onAwake.Concat (new[] { "30_eff_N_hit_base01", "30_eff_N_hit_base02", "30_eff_N_dmage01", "30_eff_N_dmage02",
+			"30_eff_N_enemybreak01", "30_eff_N_enemybreak02", "UIEffect/WarpZoneEffect", "SkillWater/30_eff_skl_sd01_001",
+			"SkillWind/30_eff_skl_bw01_001" })) {
 			string n = name;
-			Engine.RegisterAsset (P + "Effect/" + n, () => Particles (n.Split ('/').Last (), null));
+			Engine.RegisterAsset (P + "Effect/" + n, () => Particles (n.Split ('/').Last (), null, onAwake.Contains (n)));
 		}
+		// the water skill's ice rock: no script gives it back to the pool
+		Engine.RegisterAsset (P + "Effect/SkillWater/30_eff_skl_sd01_001_icerock", () => Particles ("30_eff_skl_sd01_001_icerock", null).Add<DelayDestroy> ().gameObject);
 		Engine.RegisterAsset (P + "Effect/RangeAttackSphereCollider", () => {
 			var go = SceneKit.Obj ("RangeAttackSphereCollider");
 			go.Add<SphereCollider> (c => c.isTrigger = true);
@@ -42,7 +45,7 @@ public static class BattlePrefabs
 		});
 		foreach (var name in new[] { "PassiveEffectSword", "PassiveEffectShield", "PassiveEffectExclamation", "SpEffect7", "SpEffectHeal" }) {
 			string n = name;
-			Engine.RegisterAsset (P + "Effect/UIEffect/" + n, () => Particles (n, null).Add<PassiveEffectController> ().gameObject);
+			Engine.RegisterAsset (P + "Effect/UIEffect/" + n, () => Particles (n, null, true).Add<PassiveEffectController> ().gameObject);
 		}
 		Engine.RegisterAsset (P + "Item/Coin", () => {
 			var go = Item ("Coin", "Coin", 0.25f);
@@ -76,11 +79,11 @@ public static class BattlePrefabs
 		return go;
 	}
 
-	/// <summary>A particle system that plays when told to.</summary>
-	public static GameObject Particles (string name, GameObject parent)
+	/// <summary>A particle system that plays when told to, or on awake.</summary>
+	public static GameObject Particles (string name, GameObject parent, bool playOnAwake = false)
 	{
 		var go = SceneKit.Obj (name, parent);
-		go.Add<ParticleSystem> (p => p.playOnAwake = false);
+		go.Add<ParticleSystem> (p => p.playOnAwake = playOnAwake);
 		return go;
 	}
 
@@ -105,7 +108,7 @@ public static class BattlePrefabs
 		return go;
 	}
 
-	/// <summary>A skill icon for SkillList.SetSkill, as the slot game (not in this commit) makes one: a skill
+	/// <summary>A skill icon for SkillList.SetSkill, as the slot game makes one: a skill
 	/// button named for its category ("fire_0", "sword_2"), its stack states (each trigger goes to its
 	/// state from any, which loops) and the GrowIcon.</summary>
 	public static GameObject SkillIcon (string name)

@@ -23,6 +23,7 @@ public static class BattleScene
 		var camera = SceneKit.Obj ("Main Camera", null, "MainCamera", 0, 3, -15);
 		camera.Add<Camera> ();
 		camera.Add<BattleCameraController> ();
+		SceneKit.Obj ("EffectCamera").Add<Camera> ().gameObject.Add<EffectCamereController> ();
 		Obj ("EffectContainer");
 		BuildUI ();
 		BuildPopups ();
@@ -130,6 +131,8 @@ public static class BattleScene
 		SceneKit.Button ("RetryButton", result).Add<GoStageByButtonListener> ();
 		Obj ("GameOver", popups);
 		var pause = Obj ("PausePopup", popups);
+		pause.Add<TweenScale> (t => { t.from = new Vector3 (1, 0.1f, 1); t.duration = 0.2f; });
+		pause.Add<PlayTweenOnEnabled> ();
 		var pausing = Obj ("Pausing", pause);
 		Obj ("MIssionNumPositionPause", pausing);
 		SceneKit.Button ("ResumeButton", pausing, root, "Resume");
@@ -174,5 +177,6 @@ public static class BattleScene
 		var lines = Obj ("HighlightLine", reel);
 		lines.Add<HighlightLine> ();
 		for (int i = 0; i < 4; i++) Obj ("Line" + i, lines).Add<LineRenderer> ();
+		SlotGameStandIn.Build (reel);
 	}
 }

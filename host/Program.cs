@@ -1,5 +1,5 @@
 // The host: registers the scenes and prefabs the engine would load from its assets, plays the
-// named scene and reads typed commands (click, press, key, wait, dump, quit), one a line.
+// named scene and reads typed commands (click, drag, press, key, wait, dump, quit), one a line.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -22,6 +22,12 @@ public static class Program
 	{
 		Console.OutputEncoding = new UTF8Encoding (false);
 		SceneKit.Debug = args.Contains ("--debug");
+		// the device's language: LANG's when it names one (en_US.UTF-8: English), else Japanese
+		SystemLanguage language;
+		try {
+			if (Enum.TryParse (new CultureInfo ((Environment.GetEnvironmentVariable ("LANG") ?? "").Split ('_', '.') [0]).EnglishName, out language)) Application.systemLanguage = language;
+		} catch (ArgumentException) {
+		}
 		RegisterAll ();
 		Application.LoadLevel (args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "Title");
 		string line;
@@ -41,7 +47,8 @@ public static class Program
 		case "":
 			break;
 		case "click":
-			Click (arg);
+		case "drag":
+			Touch (parts [0], arg);
 			break;
 		case "press":
 			GUI.Press (arg);
@@ -65,26 +72,29 @@ public static class Program
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine ("Commands: click PATH [X Y] | press LABEL | key escape | wait SECONDS | dump [PATH] | quit");
+			Console.WriteLine ("Commands: click [PATH] [X Y] | drag [PATH] DX DY | press LABEL | key escape | wait SECONDS | dump [PATH] | quit");
 			break;
 		}
 		return true;
 	}
 
-	static void Click (string arg)
+	/// <summary>A click or drag on the active object at PATH, or, with no path, on nothing (fall-through).</summary>
+	static void Touch (string command, string arg)
 	{
-		var words = arg.Split (' ');
+		var words = arg.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		float x = 0, y = 0;
 		string path = arg;
-		if (words.Length >= 3 && float.TryParse (words [words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-		    && float.TryParse (words [words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-			path = string.Join (" ", words.Take (words.Length - 2).ToArray ());
-		var go = GameObject.Find (path);
-		if (go == null) { Console.WriteLine ("No active object at " + path); return; }
-		Engine.Step (() => UICamera.Click (go, new Vector2 (x, y)));
+		bool xy = words.Length >= 2 && float.TryParse (words [words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+			&& float.TryParse (words [words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+		if (xy) path = string.Join (" ", words.Take (words.Length - 2).ToArray ());
+		if (command == "drag" && !xy) { Console.WriteLine ("drag needs DX DY"); return; }
+		var go = path == "" ? null : GameObject.Find (path);
+		if (path != "" && go == null) { Console.WriteLine ("No active object at " + path); return; }
+		if (command == "drag") Engine.Step (() => UICamera.Drag (go, new Vector2 (x, y)));
+		else Engine.Step (() => UICamera.Click (go, new Vector2 (x, y)));
 	}
 
-	/// <summary>One line an object: name, inactive mark, sprite, text and what is switched off or playing.</summary>
+	/// <summary>One line an object: name, inactive mark, sprite, text, what is switched off or playing and an Animator's state.</summary>
 	public static void Dump (Transform t, int depth)
 	{
 		var sb = new StringBuilder (new string (' ', depth * 2) + t.name);
@@ -102,6 +112,14 @@ public static class Program
 			if (audio != null && audio.isPlaying) sb.Append (" playing=" + audio.clip.name);
 			var ps = c as ParticleSystem;
 			if (ps != null && ps.isPlaying) sb.Append (" [particles playing]");
+			var animator = c as Animator;
+			if (animator != null && animator.enabled) {
+				var state = animator.GetCurrentAnimatorStateInfo (0);
+				var controller = animator.runtimeAnimatorController;
+				while (controller is AnimatorOverrideController) controller = ((AnimatorOverrideController)controller).runtimeAnimatorController;
+				var name = controller == null ? null : controller.states.Select (s => s.name).FirstOrDefault (state.IsName);
+				if (name != null) sb.Append (" [Animator " + name + "]");
+			}
 		}
 		if (t.localPosition != Vector3.zero) sb.Append (" at " + t.localPosition);
 		Console.WriteLine (sb);

@@ -14,7 +14,8 @@ public static class SamplesScene
 		var web = SceneKit.Obj ("WebviewSample", ui).Add<WebviewSample> ();
 		SceneKit.Button ("OpenButton", ui, web, "OpenURL");
 		SceneKit.Button ("CloseButton", ui, web, "Close");
-		SceneKit.Obj ("CustomUI", ui).Add<CustomUI> ();
+		// switched off in the inspector: its Start would take fall-through from the catcher
+		SceneKit.Obj ("CustomUI", ui).Add<CustomUI> (c => c.enabled = false);
 		SceneKit.Obj ("FallThroughCatcher", ui).Add<NGUIFallThroughCatcher> ();
 	}
 }

@@ -64,7 +64,7 @@ public class BattleTests
 		Assert.Same (enemy, Mover (Player).AttackTarget);
 		Assert.InRange (enemy.transform.position.x - Player.transform.position.x, 1, Mover (Player).AttackRange + 1);
 		Assert.Equal ("damage_n7", Play.Sprites ("BattleUIRoot/DamegeCounterContainer/Counter"));
-		Assert.Contains (GameObject.FindObjectsOfType<ParticleSystem> (), p => p.name == "30_eff_N_hit_base01(Clone)" && p.isPlaying);
+		Assert.Contains (Play.Find ("EffectContainer").GetComponentsInChildren<ParticleSystem> (), p => p.name == "30_eff_N_hit_base01(Clone)" && p.isPlaying);
 		Play.Until (() => Status (Player).HP < 100, 10);
 		Assert.Equal (97, Status (Player).HP); // 5 − 2
 		Assert.Equal (BattleCameraController.CameraState.Shake, Camera.main.GetComponent<BattleCameraController> ().NowState);

@@ -143,6 +143,12 @@ public class SampleTests : IDisposable
 	{
 		Play.Start ("Samples");
 		Play.Wait (0.1f);
+		Assert.Same (Play.Find ("UI Root/FallThroughCatcher"), UICamera.fallThrough);
+		var custom = Play.Find ("UI Root/CustomUI").GetComponent<CustomUI> ();
+		custom.enabled = true;
+		Assert.Same (custom.gameObject, UICamera.fallThrough);
+		Engine.Step ();
+		Assert.Null (UICamera.fallThrough); // CustomUI's Start clears it
 		foreach (var b in new MonoBehaviour[] { Play.Find ("UI Root/CustomUI").GetComponent<CustomUI> (), Play.Find ("UI Root/FallThroughCatcher").GetComponent<NGUIFallThroughCatcher> () }) {
 			b.enabled = false;
 			b.enabled = true;

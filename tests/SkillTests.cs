@@ -8,8 +8,6 @@ public class SkillTests
 {
 	static CharacterStatusManager Status (GameObject go) { return go.GetComponent<CharacterStatusManager> (); }
 	static CharacterStatusManager Hero { get { return Status (Play.Battle.player); } }
-	/// <summary>The skill categories by number, as the icons' names begin.</summary>
-	static readonly string[] Kinds = { "fire", "water", "wind", "sword", "shield", "staff", "heart", "seven" };
 	static readonly Color LineColour = new Color (85 / 255f, 1, 204 / 255f);
 
 	/// <summary>A new battle (random seed 1) with the tutorial cleared; the spawned characters started.</summary>
@@ -32,12 +30,11 @@ public class SkillTests
 		return enemy;
 	}
 
-	/// <summary>A skill icon put on the stack as the slot game would; its category from its name.</summary>
+	/// <summary>The icon of that name ("fire_1": the second fire) put on the stack by the slot game's button for its kind.</summary>
 	static GameObject Give (string name)
 	{
-		var icon = BattlePrefabs.SkillIcon (name);
-		SkillList.Instance.SetSkill (icon, Array.IndexOf (Kinds, name.Split ('_') [0]));
-		return icon;
+		UICamera.Click (Play.Find ("SlotReel/SlotGame/" + name.Split ('_') [0]), Vector2.zero);
+		return SkillList.Instance.GetComponentsInChildren<Skill> ().Single (s => s.name == name).gameObject;
 	}
 
 	static void Click (GameObject go) { Engine.Step (() => UICamera.Click (go, Vector2.zero)); }

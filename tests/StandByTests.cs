@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -38,14 +39,15 @@ public class StandByTests
 	{
 		Start ();
 		Play.Click ("UI Root/HowtoButton");
-		var grid = Play.Find ("UI Root/HowtoPlayPopup/Scroll View/Grid");
+		var view = Play.Find ("UI Root/HowtoPlayPopup/Scroll View");
 		var marks = Play.Find ("UI Root/HowtoPlayPopup/HowtoPlayMark").transform;
-		System.Func<int, bool> lit = i => marks.Find ("ActiveMark" + i + "/CircleIconOn").gameObject.activeSelf;
-		Assert.True (lit (1) && !lit (3));
-		grid.GetComponent<UICenterOnChild> ().CenterOn (grid.transform.Find ("HotoPlayList3"));
-		Assert.True (!lit (1) && lit (3));
-		grid.GetComponent<UICenterOnChild> ().CenterOn (marks);
-		Assert.True (!lit (1) && lit (3));
+		System.Func<string> lit = () => string.Concat (System.Linq.Enumerable.Range (1, 4).Select (i => marks.Find ("ActiveMark" + i + "/CircleIconOn").gameObject.activeSelf ? i.ToString () : "-"));
+		Assert.Equal ("1---", lit ());
+		Engine.Step (() => UICamera.Drag (view, new Vector2 (-1700, 0))); // the swipe settles on the nearest page
+		Assert.Equal ("--3-", lit ());
+		Assert.Equal (-2160, view.transform.localPosition.x);
+		view.GetComponentInChildren<UICenterOnChild> ().CenterOn (marks); // none of the pages: the markers stay
+		Assert.Equal ("--3-", lit ());
 	}
 
 	[Fact]

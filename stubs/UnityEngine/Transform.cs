@@ -39,13 +39,16 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children [i]; }
 		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
-		/// <summary>A descendant by a path of child names, inactive ones included.</summary>
+		/// <summary>A descendant by a path of child names, inactive ones included; a leading '/' starts from the scene's root objects.</summary>
 		public Transform Find (string path)
 		{
 			Transform t = this;
+			bool fromRoot = path.StartsWith ("/");
 			foreach (var part in path.Split ('/')) {
 				if (part.Length == 0) continue;
-				t = t.children.FirstOrDefault (c => c.name == part);
+				var among = fromRoot ? Engine.Roots.Select (g => g.transform) : t.children;
+				fromRoot = false;
+				t = among.FirstOrDefault (c => c.name == part);
 				if (t == null) return null;
 			}
 			return t;

@@ -1,7 +1,7 @@
 // Stand-in for the NGUI plug-in: widgets and sprites keep their state (sprite name, depth, colour,
 // size) and draw nothing; buttons run their onClick delegates when clicked and enabled; UICamera
 // routes a click or drag to the touched object or to fallThrough; grids lay out, scroll views
-// report the page they stop on, and tweens run over game time.
+// move by a drag and centre their nearest page, and tweens run over game time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,25 +82,34 @@ public class UICamera : MonoBehaviour
 	public static MouseOrTouch currentTouch = new MouseOrTouch ();
 	public static int currentTouchID = -1;
 
-	/// <summary>A touch at pos on go (or, when none, on fallThrough): the object gets OnClick.</summary>
+	/// <summary>A touch at pos on go (or, when none, on fallThrough): OnPress(true), OnPress(false), OnClick.</summary>
 	public static void Click (GameObject go, Vector2 pos)
 	{
-		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { current = go, pos = pos };
 		Input.mousePosition = pos;
+		Touch (go, new MouseOrTouch { current = go, pos = pos }, null, "OnClick");
+	}
+
+	/// <summary>A drag by delta over go (or fallThrough): OnPress(true), OnDrag(delta), OnPress(false).</summary>
+	public static void Drag (GameObject go, Vector2 delta)
+	{
+		Touch (go, new MouseOrTouch { current = go, delta = delta }, "OnDrag", null);
+	}
+
+	static void Touch (GameObject go, MouseOrTouch touch, string whilePressed, string afterRelease)
+	{
+		currentTouchID = 0;
+		currentTouch = touch;
 		var target = go ?? fallThrough;
-		if (target) target.SendMessage ("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Send (target, "OnPress", true);
+		Send (target, whilePressed, touch.delta);
+		Send (target, "OnPress", false);
+		Send (target, afterRelease, null);
 		currentTouchID = -1;
 	}
 
-	/// <summary>A drag by delta over go (or fallThrough): OnDrag, then OnDrop on the object under it.</summary>
-	public static void Drag (GameObject go, Vector2 delta)
+	static void Send (GameObject target, string message, object argument)
 	{
-		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { current = go, delta = delta };
-		var target = go ?? fallThrough;
-		if (target) target.SendMessage ("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-		currentTouchID = -1;
+		if (target && message != null) target.SendMessage (message, argument, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
@@ -125,20 +134,38 @@ public class UICenterOnChild : MonoBehaviour
 {
 	public GameObject centeredObject { get; private set; }
 	void Start () { if (centeredObject == null && transform.childCount > 0) centeredObject = transform.GetChild (0).gameObject; }
-	/// <summary>Centres the scroll view on target; when it stops there the scroll view says so.</summary>
+	/// <summary>Centres the scroll view on the active child nearest its centre.</summary>
+	public void Recenter ()
+	{
+		var view = GetComponentInParent<UIScrollView> ();
+		Transform nearest = null;
+		foreach (Transform child in transform)
+			if (child.gameObject.activeInHierarchy && (nearest == null || (child.position - view.Centre).sqrMagnitude < (nearest.position - view.Centre).sqrMagnitude)) nearest = child;
+		if (nearest != null) CenterOn (nearest);
+	}
+	/// <summary>Moves the scroll view so that target stands at its centre; when it stops there the scroll view says so.</summary>
 	public void CenterOn (Transform target)
 	{
 		centeredObject = target == null ? null : target.gameObject;
 		var view = GetComponentInParent<UIScrollView> ();
-		if (view != null && view.onStoppedMoving != null) view.onStoppedMoving ();
+		if (view == null) return;
+		if (target != null) view.transform.position += view.Centre - target.position;
+		if (view.onStoppedMoving != null) view.onStoppedMoving ();
 	}
 }
 
+/// <summary>Moves its content (itself, as NGUI's panel does) by each drag; on release its UICenterOnChild centres the nearest child.</summary>
 public class UIScrollView : MonoBehaviour
 {
 	public delegate void OnDragNotification ();
 	public OnDragNotification onStoppedMoving;
+	Vector3 start;
 	public UICenterOnChild centerOnChild { get { return GetComponentInChildren<UICenterOnChild> (true); } }
+	/// <summary>The view's centre: where the scroll view stood at first.</summary>
+	internal Vector3 Centre { get { return transform.parent == null ? start : transform.parent.TransformPoint (start); } }
+	void Awake () { start = transform.localPosition; }
+	void OnDrag (Vector2 delta) { transform.localPosition += new Vector3 (delta.x, delta.y, 0); }
+	void OnPress (bool pressed) { if (!pressed && centerOnChild != null) centerOnChild.Recenter (); }
 }
 
 /// <summary>Base of NGUI's tweens: from → to over duration while enabled.</summary>
