@@ -149,7 +149,7 @@ public class SampleTests : IDisposable
 		Assert.Same (custom.gameObject, UICamera.fallThrough);
 		Engine.Step ();
 		Assert.Null (UICamera.fallThrough); // CustomUI's Start clears it
-		foreach (var b in new MonoBehaviour[] { Play.Find ("UI Root/CustomUI").GetComponent<CustomUI> (), Play.Find ("UI Root/FallThroughCatcher").GetComponent<NGUIFallThroughCatcher> () }) {
+		foreach (var b in new MonoBehaviour[] { custom, Play.Find ("UI Root/FallThroughCatcher").GetComponent<NGUIFallThroughCatcher> () }) {
 			b.enabled = false;
 			b.enabled = true;
 			Assert.Same (b.gameObject, UICamera.fallThrough);

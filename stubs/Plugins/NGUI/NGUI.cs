@@ -137,10 +137,8 @@ public class UICenterOnChild : MonoBehaviour
 	/// <summary>Centres the scroll view on the active child nearest its centre.</summary>
 	public void Recenter ()
 	{
-		var view = GetComponentInParent<UIScrollView> ();
-		Transform nearest = null;
-		foreach (Transform child in transform)
-			if (child.gameObject.activeInHierarchy && (nearest == null || (child.position - view.Centre).sqrMagnitude < (nearest.position - view.Centre).sqrMagnitude)) nearest = child;
+		Vector3 centre = GetComponentInParent<UIScrollView> ().Centre;
+		var nearest = transform.Cast<Transform> ().Where (c => c.gameObject.activeInHierarchy).OrderBy (c => (c.position - centre).sqrMagnitude).FirstOrDefault ();
 		if (nearest != null) CenterOn (nearest);
 	}
 	/// <summary>Moves the scroll view so that target stands at its centre; when it stops there the scroll view says so.</summary>
