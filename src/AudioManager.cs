@@ -184,7 +184,7 @@ public class AudioManager : MonoBehaviour {
 				yield break;
 			}
 			
-			Instance.bgmSource.volume = currentTime;
+			Instance.bgmSource.volume = Mathf.Lerp(firstVol, fadeVolumeBorder, currentTime / duration);
 			yield return new WaitForSeconds(waitTime);
 		}
 	}

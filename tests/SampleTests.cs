@@ -57,7 +57,9 @@ public class SampleTests : IDisposable
 		Assert.Equal (0, bgm.volume, 3);
 		am.FadeIn (1);
 		Engine.Run (1);
-		Assert.InRange (bgm.volume, 0.3f, 0.35f);
+		Assert.InRange (bgm.volume, 0.1f, 0.2f);
+		Engine.Run (1.5f);
+		Assert.Equal (0.3f, bgm.volume, 3); // up to the BGM volume, not past it
 		am.StopBGM ();
 		Assert.False (bgm.isPlaying);
 
