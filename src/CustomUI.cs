@@ -10,7 +10,7 @@ public class CustomUI : MonoBehaviour
 		void Start ()
 		{
 				//下記を書かないとUIカメラのfall throug設定がうまく効かない
-				UICamera.fallThrough = null;
+				UICamera.fallThrough = gameObject;
 		}
 		
 		// Update is called once per frame

@@ -150,7 +150,7 @@ public class SampleTests : IDisposable
 		custom.enabled = true;
 		Assert.Same (custom.gameObject, UICamera.fallThrough);
 		Engine.Step ();
-		Assert.Null (UICamera.fallThrough); // CustomUI's Start clears it
+		Assert.Same (custom.gameObject, UICamera.fallThrough); // CustomUI's Start keeps it
 		foreach (var b in new MonoBehaviour[] { custom, Play.Find ("UI Root/FallThroughCatcher").GetComponent<NGUIFallThroughCatcher> () }) {
 			b.enabled = false;
 			b.enabled = true;
