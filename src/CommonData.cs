@@ -307,7 +307,7 @@ public class CommonData : MonoBehaviour
 				// Pause cannot open while the reels are stopping on a match.
 				if (SlotMachine.Instance.StoppingShift != SlotMachine.Instance.FINDMATCH) { //リール停止中は押せなくする
 
-						if (battleController == null) {
+						if (battleController == null && GameObject.Find ("/Root") != null) {
 								battleController = GameObject.Find ("/Root").GetComponent<BattleController> ();		
 						}
 

@@ -208,11 +208,11 @@ public class PopupUIRoot : MonoBehaviour
 		public void Pause (BattleController con)
 		{
 				if (Input.touchCount>1)return;
-				MissionNum.Instance.MakeNumCounter (con.MissionCount, MIssionNumPositionPause);
+				if (con != null) MissionNum.Instance.MakeNumCounter (con.MissionCount, MIssionNumPositionPause);
 
 				AudioManager.Instance.ButtonSE ();
 				// The battle and slot Pausable flags are always switched together.
-				pauseBattle.pausing = true;
+				if (pauseBattle != null) pauseBattle.pausing = true;
 				pauseSlot.pausing = true;
 				PausePopup.SetActive (true);
 				Pausing.SetActive (true);
@@ -267,7 +267,7 @@ public class PopupUIRoot : MonoBehaviour
 		{
 				if (Input.touchCount>1)return;
 				AudioManager.Instance.ButtonSE ();
-				pauseBattle.pausing = false;
+				if (pauseBattle != null) pauseBattle.pausing = false;
 				pauseSlot.pausing = false;
 				PausePopup.SetActive (false);
 		}
@@ -278,19 +278,19 @@ public class PopupUIRoot : MonoBehaviour
 		/// refresh.
 		/// </summary>
 		public void BackButtonAction(){
-			if(pauseBattle.pausing){
+			if(pauseSlot.pausing){
 				if(HowtoPlayPopup.activeSelf){
 					CloseHowto();	
 				}else if(Confirm.activeSelf){
 					Confirm.SetActive (false);
 					Pausing.SetActive (true);
 				}else{
-				pauseBattle.pausing = false;
+				if (pauseBattle != null) pauseBattle.pausing = false;
 				pauseSlot.pausing = false;
 				PausePopup.SetActive (false);					
 				}
 			}else{
-			pauseBattle.pausing = true;
+			if (pauseBattle != null) pauseBattle.pausing = true;
 				pauseSlot.pausing = true;
 				PausePopup.SetActive (true);
 				Confirm.SetActive (false);

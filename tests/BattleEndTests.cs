@@ -171,6 +171,23 @@ public class BattleEndTests
 	}
 
 	[Fact]
+	public void WithoutRootPauseAndTheBackKeyStillHoldTheSlot ()
+	{
+		Play.Start ("StandBy"); // CommonData comes along from StandBy
+		Application.LoadLevel ("SlotBattle");
+		GameObject.Find ("/Root").SetActive (false); // a battle scene without Root
+		Engine.Step ();
+		Play.Click ("BattleUIRoot/UpperUI/PauseButton");
+		Assert.True (Popup ("PausePopup/Pausing").activeSelf && Paused ("/SlotReel"));
+		Play.Click ("PopupUIRoot/PausePopup/Pausing/ResumeButton");
+		Assert.False (Popup ("PausePopup").activeSelf || Paused ("/SlotReel"));
+		Play.Key ();
+		Assert.True (Popup ("PausePopup/Pausing").activeSelf && Paused ("/SlotReel"));
+		Play.Key ();
+		Assert.False (Popup ("PausePopup").activeSelf || Paused ("/SlotReel"));
+	}
+
+	[Fact]
 	public void AfterTheResultRetryResetsTheCoinsForANewBattleAndStandByLeaves ()
 	{
 		Start ();
