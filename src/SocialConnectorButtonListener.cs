@@ -49,7 +49,9 @@ public class SocialConnectorButtonListener : MonoBehaviour {
 		}
 		string url = setAppStoreUrl();
 		string msg = "";
-		msg += "Mission [" + con.MissionCount + "] complete!!";
+		if (con != null) {
+			msg += "Mission [" + con.MissionCount + "] complete!!";
+		}
 
         SocialConnector.Share( msg, url );
         }

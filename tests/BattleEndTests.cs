@@ -188,6 +188,16 @@ public class BattleEndTests
 	}
 
 	[Fact]
+	public void WithoutRootShareSendsTheLinks ()
+	{
+		Play.Start ("SlotBattle");
+		GameObject.Find ("/Root").SetActive (false); // a scene without Root
+		Engine.Step ();
+		PopupUIRoot.Instance.ResultPopup.SetActive (true);
+		Play.Click ("PopupUIRoot/ResultPopup/ShareButton");
+		Assert.StartsWith ("SocialConnector.Share:  | #BATSLO", Play.Logs.Single (l => l.StartsWith ("SocialConnector")));
+	}
+	[Fact]
 	public void AfterTheResultRetryResetsTheCoinsForANewBattleAndStandByLeaves ()
 	{
 		Start ();
