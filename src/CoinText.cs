@@ -20,6 +20,10 @@ public class CoinText : MonoBehaviour {
 		CoinInstanceInit ();
 		CoinDelegateAction.CoinChange(); 
 	}
+
+	void OnDestroy () {
+		CoinDelegateAction.OnCoinChange -= OnCoinChange;
+	}
 	
 	void OnCoinChange(int coin){
 		// Zero-padded to four digits to fill the four counters: 42 shows as 0042.
