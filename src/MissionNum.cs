@@ -52,5 +52,6 @@ public class MissionNum : MonoBehaviour
 						go.GetComponent<UISprite> ().spriteName = "score_" + strNum;
 				go.GetComponent<UISprite> ().depth = 505;
 				}
+				Destroy (counterParent);
 		}
 }

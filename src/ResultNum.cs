@@ -51,5 +51,6 @@ public class ResultNum : MonoBehaviour
 						go.GetComponent<UISprite> ().spriteName = "score_" + strNum;
 						go.GetComponent<UISprite> ().depth = 505;
 				}
+				Destroy (counterParent);
 		}
 }
