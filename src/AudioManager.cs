@@ -94,7 +94,8 @@ public class AudioManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Must run as a coroutine. The clip loops for playtime seconds, then that source is stopped.
+    /// Must run as a coroutine. The clip loops for playtime seconds, then that source is stopped,
+    /// unless another clip has taken it meanwhile.
     /// </summary>
     public IEnumerator PlayME(string meName, float playtime, float time = 0)
     {
@@ -114,7 +115,8 @@ public class AudioManager : MonoBehaviour {
         source.loop = true;
         source.Play();
         yield return new WaitForSeconds(playtime);
-        source.Stop();
+        if (source.clip == seDict[meName])
+            source.Stop();
     }
 
     public void StopAllSE()
