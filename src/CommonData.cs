@@ -253,7 +253,7 @@ public class CommonData : MonoBehaviour
 		{
 				coinNum += add;
 				CoinDelegateAction.Add(add);
-				return coinNum;
+				return CoinDelegateAction.Get ();
 		}
 		
 		public void AddItem(int add){
