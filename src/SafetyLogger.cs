@@ -39,7 +39,7 @@ public class SafetyLoggerWrite : SafetyLoggerCore
 	{
 		// Example: 12000 characters with a limit of 5000 gives 3 calls, of 5000, 5000 and 2000
 		// characters.
-		int iLogingCount = (_strLog.Length / m_iLimitStringCount) + 1;
+		int iLogingCount = ((_strLog.Length - 1) / m_iLimitStringCount) + 1;
 
 		for(int i = 0; i < iLogingCount ; i++)
 		{
