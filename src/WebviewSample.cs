@@ -30,7 +30,9 @@ public class WebviewSample : MonoBehaviour
 	// Delete webVIew
 	public void Close ()
 	{			
-		Destroy (webViewObject.gameObject);
+		if (webViewObject != null) {
+			Destroy (webViewObject.gameObject);
+		}
 	}
 
 }
