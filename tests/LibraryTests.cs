@@ -107,19 +107,22 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void AResourceTheServerLacksReachesOnErrorWithAnHttpException ()
+	public void AResourceTheServerLacksReachesOnErrorWithAnHttpExceptionAndTheTaskStillFinishes ()
 	{
 		Fresh ();
 		ResourceModel[] models;
 		var task = NewTask (Url (Play.Server, "/resources"), out models, "hello.txt", "missing.txt");
 		Exception error = null;
+		bool finished = false;
 		task.OnError += e => error = e;
+		task.OnFinish += () => finished = error != null;
 		ResourceManager.Instance.RegistResourceTask (task);
-		Play.Until (() => error != null);
+		Play.Until (() => task.IsFinished ());
+		Assert.True (finished);
 		Assert.IsType<LorrorenHttpException> (error);
 		Assert.Equal ("404 Not Found", error.Message);
 		Assert.Equal ("Hello from the resource server.\n", Encoding.UTF8.GetString (models [0].GetBinaryData ()));
-		Assert.False (models [1].IsLoaded () || task.IsFinished ());
+		Assert.False (models [1].IsLoaded ());
 	}
 
 	[Fact]

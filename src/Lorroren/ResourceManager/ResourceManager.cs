@@ -178,7 +178,11 @@ namespace Lorroren.ResourceManager
 						(wwwData,wwwModel) => {
 							onDownloadFinish (wwwModel.DeserializeResponseData (wwwData,path));
 						},
-						OnError);
+						(e) => {
+							// A failed path leaves the waiting set too, so OnFinish still follows the error.
+							waitingResourceDictionary.Remove (path);
+							if (OnError != null) OnError (e);
+						});
 					APIClient.RegistAPI (api);
 				}
 
