@@ -235,6 +235,28 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void UrlConnectionDestroyedMidRequestClosesItAndReportsAnError ()
+	{
+		Fresh ();
+		Program.RegisterAll ();
+		Application.LoadLevel ("GetTextExampleScene");
+		var silent = new TcpListener (IPAddress.Loopback, 0);
+		silent.Start ();
+		Exception error = null;
+		URLConnection.StartConnection ("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/", null, null, e => error = e, parent: Play.Find ("Canvas").transform);
+		Play.Wait (0.1f);
+		var held = silent.AcceptTcpClient ();
+		Application.LoadLevel ("GetTextExampleScene");
+		Play.Until (() => error != null, 1);
+		Assert.Equal ("Request Aborted", error.Message);
+		held.ReceiveTimeout = 5000;
+		var stream = held.GetStream ();
+		while (stream.Read (new byte[4096], 0, 4096) > 0) { }   // the request was aborted: its connection closes
+		held.Close ();
+		silent.Stop ();
+	}
+
+	[Fact]
 	public void ApiClientRunsRequestsOneAtATimeAndWorksUntilTheyEnd ()
 	{
 		Fresh ();

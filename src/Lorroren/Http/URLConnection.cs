@@ -29,6 +29,7 @@ namespace Lorroren.Http
         private Action<WWW> onFinish;
         private Action<Exception> onError;
         private HttpRequestMethodType httpMethodType = HttpRequestMethodType.POST;
+        private WWW www;
 
         private static CookieContainer cookie = new CookieContainer();
 
@@ -80,7 +81,6 @@ namespace Lorroren.Http
 
             Debug.Log("start www url:" + url);
 
-            WWW www;
             // GET ignores headers, form and postData, so the session cookie and User-Agent are not
             // sent.
             if (httpMethodType == HttpRequestMethodType.GET)
@@ -170,12 +170,20 @@ namespace Lorroren.Http
             // The WWW and this GameObject are released on every path, so each StartConnection call
             // handles exactly one request.
             www.Dispose();
-            www = null;
+            this.www = null;
             GameObject.Destroy(gameObject);
         }
 
         void OnDestroy()
         {
+            // Destroyed mid-request (a scene load, a destroyed parent): the coroutine has stopped, so
+            // the WWW is released here and the caller hears of it through onError.
+            if (www != null)
+            {
+                www.Dispose();
+                www = null;
+                if (onError != null) onError(new LorrorenHttpException("Request Aborted"));
+            }
             onProgress = null;
             onFinish = null;
             onError = null;
