@@ -310,6 +310,16 @@ public class LibraryTests
 		Assert.Equal (new byte[] { 0xca, 0x3f, 0xc0, 0, 0 }, packer.Pack (1.5f));
 	}
 
+	[Fact]
+	public void MsgPackPacksAStringAsRawUtf8AndRejectsAnObjectItCannotPack ()
+	{
+		var packer = new BoxingPacker ();
+		Assert.Equal (new byte[] { 0x82, 0xa1, 0x6b, 0xa2, 0x61, 0x62, 0x01, 0xc3 }, packer.Pack (new Dictionary<object, object> { { "k", "ab" }, { 1, true } }));
+		var text = new string ('x', 20) + "日本";
+		Assert.Equal (new object[] { Encoding.UTF8.GetBytes (text), 1 }, packer.Unpack (packer.Pack (new object[] { text, 1 })));
+		Assert.Throws<NotSupportedException> (() => packer.Pack (new object[] { DateTime.Now }));
+	}
+
 	[Theory]
 	[InlineData ("")]         // nothing to read
 	[InlineData ("cd01")]     // a 16-bit number cut short

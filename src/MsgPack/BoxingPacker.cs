@@ -95,6 +95,11 @@ namespace MsgPack {
 						Pack(writer, a.GetValue(i));
 					}
 				}
+			} else if(o is string) {
+				// Strings are written as raw UTF-8 bytes
+				writer.Write((string)o);
+			} else {
+				throw new NotSupportedException();
 			}
 		}
 		

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 
 namespace MsgPack {
 
@@ -59,6 +60,12 @@ namespace MsgPack {
 
 		public void Write(double x) {
 			Put(TypePrefixes.Double, (ulong)BitConverter.DoubleToInt64Bits(x), 8);
+		}
+
+		public void Write(string x) {
+			byte[] bytes = Encoding.UTF8.GetBytes(x);
+			WriteHeader(TypePrefixes.FixRaw, TypePrefixes.Raw16, TypePrefixes.Raw32, bytes.Length);
+			_strm.Write(bytes, 0, bytes.Length);
 		}
 
 		public void WriteNil() {
