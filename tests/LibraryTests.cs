@@ -126,6 +126,23 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void TwoTasksRegisteredTogetherEachTakeTheHashesOfTheirOwnHashFile ()
+	{
+		string www = Fresh () + "-www";
+		Put (www, "a/hash.txt", "text/a.txt 1\n");
+		Put (www, "a/text/a.txt", "alpha");
+		Put (www, "b/hash.txt", "text/b.txt 2\n");
+		Put (www, "b/text/b.txt", "beta");
+		var server = Serve (www, new List<string> ());
+		ResourceModel[] a, b;
+		var tasks = new[] { NewTask (Url (server, "/a"), out a, "a.txt"), NewTask (Url (server, "/b"), out b, "b.txt") };
+		foreach (var task in tasks) ResourceManager.Instance.RegistResourceTask (task);
+		Play.Until (() => tasks.All (t => t.IsFinished ()));
+		Assert.Equal (new[] { "1", "2" }, new[] { a [0].LocalHash, b [0].LocalHash });
+		server.Stop ();
+	}
+
+	[Fact]
 	public void HashFileLinesAreNameSpaceHashALaterOneWinsAndALineWithoutAHashEndsTheParse ()
 	{
 		string www = Fresh () + "-www";

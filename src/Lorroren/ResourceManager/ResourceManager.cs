@@ -16,7 +16,6 @@ namespace Lorroren.ResourceManager
 		public bool EnableUnloadAssetbundle = true;
 		private string hashFile;
 		private Dictionary<string, string> hashDic = new Dictionary<string, string>();
-		private bool hashFileDownloadFinished = false;
 
 		public event System.Action OnFinish;
 		public event System.Action<int, int> OnProgress;
@@ -47,10 +46,13 @@ namespace Lorroren.ResourceManager
 		private IEnumerator RunTask (ResourceTask task)
 		{
 
-			// This flag is shared by every task. Each run clears it before requesting the hash
-			// file, then waits a frame at a time until the callback sets it.
-			hashFileDownloadFinished = false;
-			HashFileAPI api = HashFileAPI.CreateConnection (task.getHashFileUrl (), onHashFileDownloadFinish, null);
+			// Each run has its own flag, so a task waits a frame at a time until its own hash
+			// file has arrived and been parsed.
+			bool hashFileDownloadFinished = false;
+			HashFileAPI api = HashFileAPI.CreateConnection (task.getHashFileUrl (), (res) => {
+				hashFileDownloadFinished = true;
+				onHashFileDownloadFinish (res);
+			}, null);
 			APIClient.RegistAPI (api);
 			while (!hashFileDownloadFinished) {
 				yield return null;
@@ -61,7 +63,6 @@ namespace Lorroren.ResourceManager
 		private void onHashFileDownloadFinish (HashFileDataRes res)
 		{
 			hashFile = res.text;
-			hashFileDownloadFinished = true;
 			parseHashFile (hashFile);
 		}
 
