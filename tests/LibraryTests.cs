@@ -143,6 +143,20 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void AHashFileTheServerLacksStillLetsTheTaskDownload ()
+	{
+		Fresh ();
+		var hello = new ResourceModel ();
+		hello.Init ("text", "hello.txt");
+		var task = ResourceTask.CreateResourceTask (Url (Play.Server, "/resources/none.txt"), Url (Play.Server, "/resources"));
+		task.NeedCheckHash = true;
+		task.AddResourceList ("text", new List<IResourceModel> { hello });
+		ResourceManager.Instance.RegistResourceTask (task);
+		Play.Until (() => task.IsFinished ());
+		Assert.Equal ("Hello from the resource server.\n", Encoding.UTF8.GetString (hello.GetBinaryData ()));
+	}
+
+	[Fact]
 	public void HashFileLinesAreNameSpaceHashALaterOneWinsAndALineWithoutAHashEndsTheParse ()
 	{
 		string www = Fresh () + "-www";

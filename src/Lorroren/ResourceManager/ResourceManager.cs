@@ -47,12 +47,13 @@ namespace Lorroren.ResourceManager
 		{
 
 			// Each run has its own flag, so a task waits a frame at a time until its own hash
-			// file has arrived and been parsed.
+			// file has arrived and been parsed, or has failed (the task then runs with the hashes
+			// it has).
 			bool hashFileDownloadFinished = false;
 			HashFileAPI api = HashFileAPI.CreateConnection (task.getHashFileUrl (), (res) => {
 				hashFileDownloadFinished = true;
 				onHashFileDownloadFinish (res);
-			}, null);
+			}, (e) => hashFileDownloadFinished = true);
 			APIClient.RegistAPI (api);
 			while (!hashFileDownloadFinished) {
 				yield return null;
