@@ -169,7 +169,7 @@ namespace Lorroren.ResourceManager
 				// Entries are keyed by path, so two models resolving to the same path make Add
 				// throw.
 				waitingResourceDictionary.Add (path, m);
-				downloadCounter = waitingResourceDictionary.Count;
+				downloadCounter++;
 
 				if (m.IsLoadFromLocal () && !m.IsNeedUpdate ()) {
 					ResourceManager.Instance.StartCoroutine (loadFromLocal (path, m, (res) => {
