@@ -246,6 +246,20 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void UrlConnectionPostsAMultipartFormWithItsContentTypeBesideTheCallersHeaders ()
+	{
+		Fresh ();
+		var requests = new List<string> ();
+		var form = new WWWForm ();
+		form.AddBinaryData ("file", Encoding.ASCII.GetBytes ("data"), "a.bin");
+		URLConnection.StartConnection ("http://127.0.0.1:" + Recorder (requests) + "/api", null, null, null, new Dictionary<string, string> { { "X-Game", "1" } }, form);
+		Play.Until (() => requests.Count == 1);
+		Assert.Contains ("X-Game: 1\n", requests [0]);
+		Assert.Contains ("Content-Type: " + form.headers ["Content-Type"] + "\n", requests [0]);
+		Assert.EndsWith ("\n\n" + Encoding.ASCII.GetString (form.data), requests [0]);
+	}
+
+	[Fact]
 	public void UrlConnectionTimesOutAfterFifteenSecondsWithoutProgress ()
 	{
 		Fresh ();

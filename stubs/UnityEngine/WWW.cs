@@ -11,16 +11,35 @@ namespace UnityEngine
 {
 	public class WWWForm
 	{
+		const string Boundary = "wwwformboundary";
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>> ();
+		readonly List<KeyValuePair<string, byte[]>> files = new List<KeyValuePair<string, byte[]>> ();
 		public void AddField (string name, string value) { fields.Add (new KeyValuePair<string, string> (name, value)); }
 		public void AddField (string name, int value) { AddField (name, value.ToString ()); }
-		public System.Collections.Hashtable headers { get { return new System.Collections.Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+		// Binary data makes the form multipart/form-data, its parts split by the boundary its Content-Type names.
+		public void AddBinaryData (string fieldName, byte[] contents, string fileName) { files.Add (new KeyValuePair<string, byte[]> ("name=\"" + fieldName + "\"; filename=\"" + fileName + "\"", contents)); }
+		public System.Collections.Hashtable headers { get { return new System.Collections.Hashtable { { "Content-Type", files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + Boundary + "\"" } }; } }
 		public byte[] data {
 			get {
+				if (files.Count > 0) {
+					var body = new MemoryStream ();
+					foreach (var f in fields) Part (body, "name=\"" + f.Key + "\"", Encoding.UTF8.GetBytes (f.Value));
+					foreach (var f in files) Part (body, f.Key, f.Value);
+					var end = Encoding.UTF8.GetBytes ("--" + Boundary + "--\r\n");
+					body.Write (end, 0, end.Length);
+					return body.ToArray ();
+				}
 				var parts = new List<string> ();
 				foreach (var f in fields) parts.Add (Uri.EscapeDataString (f.Key) + "=" + Uri.EscapeDataString (f.Value));
 				return Encoding.UTF8.GetBytes (string.Join ("&", parts.ToArray ()));
 			}
+		}
+		static void Part (MemoryStream body, string disposition, byte[] contents)
+		{
+			var head = Encoding.UTF8.GetBytes ("--" + Boundary + "\r\nContent-Disposition: form-data; " + disposition + "\r\n\r\n");
+			body.Write (head, 0, head.Length);
+			body.Write (contents, 0, contents.Length);
+			body.Write (new byte[] { 13, 10 }, 0, 2);
 		}
 	}
 
@@ -35,7 +54,7 @@ namespace UnityEngine
 
 		public WWW (string url) : this (url, (byte[])null, null) { }
 		public WWW (string url, byte[] postData) : this (url, postData, null) { }
-		public WWW (string url, WWWForm form) : this (url, form.data, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }) { }
+		public WWW (string url, WWWForm form) : this (url, form.data, new Dictionary<string, string> { { "Content-Type", (string)form.headers ["Content-Type"] } }) { }
 		public WWW (string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;

@@ -69,6 +69,15 @@ namespace Lorroren.Http
                     headers = new Dictionary<string, string>();
                 }
             }
+            else if (form != null && postData == null)
+            {
+                // The caller's headers go with the form's own: its Content-Type names the multipart
+                // boundary the body is split by.
+                foreach (DictionaryEntry entry in form.headers)
+                {
+                    headers[entry.Key.ToString()] = entry.Value.ToString();
+                }
+            }
 
             if (!string.IsNullOrEmpty(sessionId))
             {
