@@ -410,7 +410,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void SingletonLivesOnThePersistentRootAndSurvivesASceneLoad ()
+	public void SingletonLivesOnThePersistentRootSurvivesASceneLoadAndDestroysASecondCopy ()
 	{
 		Fresh ();
 		Program.RegisterAll ();
@@ -419,6 +419,11 @@ public class LibraryTests
 		Assert.True (one.Check ());
 		Application.LoadLevel ("GetTextExampleScene");
 		Assert.True (one != null);
+		Assert.Same (one, Single.Instance);
+		var copy = Play.Find ("Canvas").AddComponent<Single> ();
+		Assert.False (copy.Check ());
+		Engine.Step ();
+		Assert.True (copy == null);
 		Assert.Same (one, Single.Instance);
 	}
 }

@@ -20,7 +20,10 @@ namespace Lorroren.Common {
 	 
 		protected virtual void Awake() {
 			Debug.Log ("OnAwake LorrorenSingletonBehaviour");
-			instance = this as T;
+			// A live instance is kept, so CheckInstance on a later copy destroys that copy.
+			if(instance == null) {
+				instance = this as T;
+			}
 		}
 
 		protected bool CheckInstance() {
