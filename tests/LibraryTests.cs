@@ -145,15 +145,15 @@ public class LibraryTests
 	[Fact]
 	public void AHashFileTheServerLacksStillLetsTheTaskDownload ()
 	{
-		Fresh ();
-		var hello = new ResourceModel ();
-		hello.Init ("text", "hello.txt");
-		var task = ResourceTask.CreateResourceTask (Url (Play.Server, "/resources/none.txt"), Url (Play.Server, "/resources"));
-		task.NeedCheckHash = true;
-		task.AddResourceList ("text", new List<IResourceModel> { hello });
+		string www = Fresh () + "-www";
+		Put (www, "text/a.txt", "alpha");
+		var server = Serve (www, new List<string> ());
+		ResourceModel[] models;
+		var task = NewTask (Url (server, ""), out models, "a.txt");
 		ResourceManager.Instance.RegistResourceTask (task);
 		Play.Until (() => task.IsFinished ());
-		Assert.Equal ("Hello from the resource server.\n", Encoding.UTF8.GetString (hello.GetBinaryData ()));
+		Assert.Equal ("alpha", Encoding.UTF8.GetString (models [0].GetBinaryData ()));
+		server.Stop ();
 	}
 
 	[Fact]
