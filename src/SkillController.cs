@@ -528,11 +528,12 @@ public void UseSkillFire(int count)
     //スキル当たり判定の判定時間設定
 	private IEnumerator hitColliderActivate()
     {
+		// This routine's own instance, taken before another fire or wind skill within these 3
+		// seconds replaces the shared field.
+		GameObject rangeAttackColliderInstance = this.rangeAttackColliderInstance;
         //即時発動回避用
         yield return new WaitForSeconds(0.2f);
 
-		// Reads rangeAttackColliderInstance through the shared field, so another fire or wind
-		// skill within these 3 seconds replaces the instance this routine works on.
 		rangeAttackColliderInstance.GetComponent<RangeAttackController>().Owner = this.gameObject;
 		rangeAttackColliderInstance.GetComponent<RangeAttackController>().AttackDelay = 0.2f;
         yield return new WaitForSeconds(0.2f);

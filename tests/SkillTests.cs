@@ -284,6 +284,20 @@ public class SkillTests
 		}
 	}
 
+	[Fact]
+	public void AFireAreaGoesBackToThePoolWhenAWindFollowsWithinItsTime ()
+	{
+		Start (true);
+		Click (Give ("fire_0"));
+		var fire = Play.Battle.player.GetComponentInChildren<RangeAttackController> ().gameObject;
+		Play.Wait (0.5f);
+		Click (Play.Find ("SlotReel/GAWind")); // the debug path: not blocked
+		var wind = Play.Battle.player.GetComponentsInChildren<RangeAttackController> ().Single (r => r.gameObject != fire).gameObject;
+		Play.Wait (2.8f); // fire's area lasts 3.2 s, wind's 4
+		Assert.False (fire.activeSelf);
+		Assert.True (wind.activeSelf);
+	}
+
 	/// <summary>Fire's area carries attribute 1, which beats 3; water's shot 2 beats 1; wind's area 3 beats 2.</summary>
 	[Theory]
 	[InlineData (0, 3, 90)]
