@@ -5,10 +5,10 @@ public class DelayDestroy : MonoBehaviour
 	public float delayTime = 2.0f;
 
 	// Use this for initialization
-	void Start ()
+	void OnEnable ()
 	{
-		// Returns the object to the pool delayTime seconds after Start instead of destroying it.
-		// Start runs once per component, so a reactivated object is not scheduled again.
+		// Returns the object to the pool delayTime seconds after each activation instead of
+		// destroying it, so a copy taken from the pool again is scheduled again.
 		ObjectPool.instance.ReleaseGameObject (this.gameObject, delayTime);
 	}
 }

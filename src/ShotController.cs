@@ -53,6 +53,7 @@ public class ShotController : MonoBehaviour {
 	public void ShotStart(){
 		//開始位置を記録
 		SrartPoint = prevPosition = transform.position;
+		timer = 0f;
 
 		// When Speed is 0 or less the shot stays in None, so it never moves and never expires.
 		if (Speed > 0) {

@@ -298,6 +298,31 @@ public class SkillTests
 		Assert.True (wind.activeSelf);
 	}
 
+	[Fact]
+	public void AReusedWaterShotFliesItsLifetimeAgainAndItsIceRockGoesBackAgain ()
+	{
+		Start ();
+		var mover = Play.Battle.player.GetComponent<CharacterMoveController> ();
+		mover.FaceRight = false; // towards the empty start
+		Play.Battle.CallSkill (1, 1);
+		var shot = UnityEngine.Object.FindObjectOfType<ShotController> ();
+		var rock = shot.GetComponentInChildren<DelayDestroy> ().gameObject;
+		shot.lifetime = 0.03f; // two frames' flight
+		var flights = new List<double> ();
+		for (int use = 0; use < 2; use++) {
+			if (use == 1) {
+				mover.FaceRight = false; // the skill's motion turned it to the enemies
+				Play.Battle.CallSkill (1, 1);
+			}
+			Assert.True (shot.gameObject.activeSelf && rock.activeSelf); // the second time, the pool's copies again
+			float x = shot.transform.position.x;
+			Play.Until (() => !shot.gameObject.activeSelf, 1.2f);
+			flights.Add (Math.Round (x - shot.transform.position.x, 2));
+			Play.Until (() => !rock.activeSelf, 1.2f); // 2 s after it was taken
+		}
+		Assert.Equal (new[] { 2.0, 2.0 }, flights); // a unit a frame
+	}
+
 	/// <summary>Fire's area carries attribute 1, which beats 3; water's shot 2 beats 1; wind's area 3 beats 2.</summary>
 	[Theory]
 	[InlineData (0, 3, 90)]
