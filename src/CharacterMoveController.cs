@@ -221,15 +221,16 @@ public class CharacterMoveController : MonoBehaviour {
         if (!isDead) {
           moveDirection.x = 0;
           AttackTarget = GoalTarget = null;
+          Vector3 dropPoint = characterController.bounds.center; // a switched-off controller's bounds are empty
           // With the CharacterController off, the Rigidbody velocity set below carries the body.
           characterController.enabled = false;
           if (!Player) {
             GetComponent<EnemyController>().Weapon.GetComponent<WeaponAttackTrigger>().NonActiveWeapon();
             if (GetComponent<CharacterStatusManager>().DROP_COIN > 0) {
-              root.GetComponent<BattleItemController>().PopCoin(GetComponent<CharacterStatusManager>().DROP_COIN,characterController.bounds.center);
+              root.GetComponent<BattleItemController>().PopCoin(GetComponent<CharacterStatusManager>().DROP_COIN,dropPoint);
             }
             if (GetComponent<CharacterStatusManager>().DROP_ITEM != 0) {
-              root.GetComponent<BattleItemController>().PopItem(GetComponent<CharacterStatusManager>().DROP_ITEM,characterController.bounds.center);
+              root.GetComponent<BattleItemController>().PopItem(GetComponent<CharacterStatusManager>().DROP_ITEM,dropPoint);
             }
             Vector3 blowedMoveBuff = Vector3.zero;
             if (FaceRight) {

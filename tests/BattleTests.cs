@@ -86,6 +86,7 @@ public class BattleTests
 		Assert.Equal (new Vector3 (10, 5, 0), enemy.GetComponent<Rigidbody> ().velocity); // away from the player
 		var coins = GameObject.FindGameObjectsWithTag ("Coin");
 		Assert.Equal (3, coins.Length);
+		Assert.All (coins, c => Assert.InRange (Vector3.Distance (enemy.transform.position + Vector3.up, c.transform.position), 0, 0.5f)); // from the body's centre
 		Play.Until (() => !enemy.activeSelf, 2);
 		Assert.Contains (GameObject.FindObjectsOfType<ParticleSystem> (), p => p.name == "30_eff_N_enemybreak01(Clone)" && p.isPlaying);
 		Play.Until (() => CommonData.Instance.GetCoin () == 3, 3);

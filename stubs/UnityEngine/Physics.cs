@@ -16,8 +16,8 @@ namespace UnityEngine
 		public bool enabled { get { return on; } set { on = value; Physics.Changed (); } }
 		public bool isTrigger;
 		public Vector3 center;
-		/// <summary>The world-space box (rotation ignored).</summary>
-		public Bounds bounds { get { return new Bounds (transform.TransformPoint (center), Vector3.Scale (LocalSize, Abs (transform.lossyScale))); } }
+		/// <summary>The world-space box (rotation ignored); empty, as the engine's, while switched off or inactive.</summary>
+		public Bounds bounds { get { return on && gameObject.activeInHierarchy ? new Bounds (transform.TransformPoint (center), Vector3.Scale (LocalSize, Abs (transform.lossyScale))) : new Bounds (); } }
 		internal abstract Vector3 LocalSize { get; }
 		static Vector3 Abs (Vector3 v) { return new Vector3 (Math.Abs (v.x), Math.Abs (v.y), Math.Abs (v.z)); }
 		internal bool Live { get { return on && !destroyed && gameObject.activeInHierarchy; } }
