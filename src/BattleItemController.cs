@@ -52,6 +52,7 @@ public class BattleItemController : MonoBehaviour {
 			newCoin.GetComponent<SphereCollider> ().enabled = true;
 			newCoin.GetComponent<Rigidbody> ().velocity = new Vector3 (Random.Range (-2f, 2f), Random.Range (4f, 10f), 0f);
 			newCoin.GetComponent<Rigidbody> ().useGravity = true;
+			newCoin.GetComponent<ItemController> ().Initialize ();
 			// The target is looked up by the Player tag for each coin, so a scene without a tagged
 			// player gets null targets.
 			newCoin.GetComponent<ItemController> ().MoveTarget = GameObject.FindGameObjectWithTag ("Player");

@@ -92,6 +92,9 @@ public class BattleTests
 		Play.Until (() => CommonData.Instance.GetCoin () == 3, 3);
 		Play.Until (() => coins.All (c => !c.activeSelf), 1);
 		Assert.Equal ("score_0 score_0 score_0 score_3", Play.Sprites ("BattleUIRoot/Coin/CoinNumPosition"));
+		Play.Battle.GetComponent<BattleItemController> ().PopCoin (1, Player.transform.position + Vector3.up);
+		var again = coins.Single (c => c.activeSelf); // a collected coin, taken from the pool
+		Play.Until (() => again.transform.position.z == -1.5f, 2.5f); // on landing held at its rest point, as a new coin is
 	}
 
 	[Fact]
