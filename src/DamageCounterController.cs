@@ -64,9 +64,6 @@ public class DamageCounterController : MonoBehaviour {
         counterTarget.transform.localScale = Vector3.one;
 
         iTween.FadeTo(counterTarget, iTween.Hash("alpha", 0, "time", 1f));
-        // The target y adds 80 to the localScale y, which was just set to 1, so the number rises
-        // to y = 81 locally.
-        iTween.MoveTo(counterTarget, iTween.Hash("y", counterTarget.transform.localScale.y + 80f, "time", 1.5f, "islocal", true, "easetype", iTween.EaseType.easeInOutSine));
 
         // A random horizontal offset of ±0.2 keeps numbers from stacking when several hits land
         // together.
@@ -81,6 +78,8 @@ public class DamageCounterController : MonoBehaviour {
         wroldHit.z = 0f;
 
         counterTarget.transform.position = wroldHit;
+        // The number rises 80 locally from the point it was just placed at.
+        iTween.MoveTo(counterTarget, iTween.Hash("y", counterTarget.transform.localPosition.y + 80f, "time", 1.5f, "islocal", true, "easetype", iTween.EaseType.easeInOutSine));
 
         // The whole counter is destroyed after 3 seconds, which outlasts the 1.5 s move.
         Destroy(counterTarget, 3f);

@@ -98,6 +98,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ADamageNumberRisesFromItsHitPoint ()
+	{
+		Start ();
+		Player.GetComponent<CharacterActionController> ().Attack (GameObject.Find ("enemy1").GetComponent<CharacterController> (), 1);
+		var counter = Play.Find ("BattleUIRoot/DamegeCounterContainer/Counter").transform;
+		var hit = counter.localPosition;
+		Play.Wait (1.55f);
+		Assert.Equal (hit.y + 80, counter.localPosition.y, 3);
+		Assert.Equal (hit.x, counter.localPosition.x, 3);
+	}
+
+	[Fact]
 	public void AtTheGoalTheStageEndsAndTheNextMissionStartsBackAtTheStart ()
 	{
 		var logs = new List<string> ();
