@@ -272,9 +272,9 @@ public class SkillController : MonoBehaviour {
 
 		// 最大HPに応じて回復する処理
 		CharacterStatusManager status = this.GetComponent<CharacterStatusManager> ();
-		// Integer division runs first, so MAX_HP 250 at level 2 gives 250 / 100 * 25 = 50, and any
-		// MAX_HP under 100 heals 0.
-		int recovery_value = status.MAX_HP / 100 * hp_recovery;
+		// The division runs last, so MAX_HP 250 at level 2 gives 250 * 25 / 100 = 62, and a MAX_HP
+		// under 100 heals too.
+		int recovery_value = status.MAX_HP * hp_recovery / 100;
 
 		// heal is assigned per level but never read; only hp_recovery affects HP.
 		int nomal_reward = 50; // ノーマル報酬
@@ -284,7 +284,7 @@ public class SkillController : MonoBehaviour {
 		// the raised cap.
 		status.MAX_HP += nomal_reward * count;
 		// The heal amount uses nomal_max, the cap taken before the raise, not the new MAX_HP.
-		status.HP += nomal_max / 100 * hp_recovery;
+		status.HP += nomal_max * hp_recovery / 100;
 		if (status.HP > status.MAX_HP)
 		{
 			status.HP = status.MAX_HP;
@@ -316,9 +316,8 @@ public class SkillController : MonoBehaviour {
 		int nomal_max = status.MAX_HP;
 
 		status.MAX_HP += 50;
-		// As in recovery, integer division gives MAX_HP 250 -> 250 / 100 * 40 = 80 HP, and MAX_HP
-		// under 100 gives 0.
-		status.HP += nomal_max / 100 * 40;
+		// As in recovery, MAX_HP 250 gives 250 * 40 / 100 = 100 HP, the division last.
+		status.HP += nomal_max * 40 / 100;
 		if (status.HP > status.MAX_HP)
 		{
 			status.HP = status.MAX_HP;

@@ -257,11 +257,11 @@ public class SkillTests
 			Assert.Equal (new[] { 1, buff [level] }, new[] { Hero.ATTACK_BUFF, Hero.DEFENCE_BUFF });
 			Play.Battle.CallSkill (5, level);
 			Assert.Equal (new[] { 1f, 1, critical [level] }, new[] { Hero.ATTACK_BUFF, Hero.DEFENCE_BUFF, Hero.CRITICAL_BUFF });
-			Hero.MAX_HP = 200;
+			Hero.MAX_HP = 150;
 			Hero.HP = 1;
 			Play.Battle.CallSkill (6, level);
-			Assert.Equal (200 + 50 * level, Hero.MAX_HP); // 50 a level, past 6 too
-			Assert.Equal (1 + 2 * recovery [level], Hero.HP); // MAX_HP / 100 × the table's per cent
+			Assert.Equal (150 + 50 * level, Hero.MAX_HP); // 50 a level, past 6 too
+			Assert.Equal (1 + 150 * recovery [level] / 100, Hero.HP); // the table's per cent of MAX_HP
 		}
 	}
 
