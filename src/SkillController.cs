@@ -345,8 +345,8 @@ public class SkillController : MonoBehaviour {
 
 			// Asks the running countdown to stop, then waits until it clears both flags. Without
 			// this wait, two countdowns would run at once and the older one would hide the new
-			// effect.
-			this.yieldCancelFlg = true;
+			// effect. With only the hide pending, no countdown is there to clear the flag.
+			this.yieldCancelFlg = isObserveSkillCountDownDoing;
 			while ( true ) {
 				if ( this.isObserveSkillCountDownDoing == false && this.yieldCancelFlg == false ) {
 					break;
