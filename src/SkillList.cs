@@ -313,7 +313,7 @@ public class SkillList : MonoBehaviour
         AudioManager.Instance.SkillSE();
         
         // In debug mode these names fire a skill in addition to any prefix match below.
-        if(CommonData.Instance.isDebug){
+        if(CommonData.Instance.isDebug && battleController != null){
             if(obj.name ==  "GAfire"){
                 battleController.CallSkill(0, 1);
             } else if(obj.name == "GAWind"){
