@@ -360,7 +360,7 @@ public class CharacterMoveController : MonoBehaviour {
       moveDirection.y -= Gravity * Time.deltaTime;
     }
     moveDirection.z = 0;
-    characterController.Move(moveDirection * Time.deltaTime);
+    if (characterController.enabled) characterController.Move(moveDirection * Time.deltaTime);
     // Pins the character to the z = 0 plane after the move.
     transform.position = new Vector3(transform.position.x,transform.position.y,0);
   }
@@ -405,9 +405,9 @@ public class CharacterMoveController : MonoBehaviour {
     }
   }
   private void checkTarget (RaycastHit hit) {
-    // A hit counts only if it is a living character whose tag differs from ours. A tapped target
-    // replaces whatever was found.
-    if (hit.transform.tag == "Enemy" || hit.transform.tag == "Player" && AttackTarget == null) {
+    // A hit counts only while nothing is found yet, and only if it is a living character whose
+    // tag differs from ours. A tapped target replaces whatever was found.
+    if ((hit.transform.tag == "Enemy" || hit.transform.tag == "Player") && AttackTarget == null) {
       if (hit.transform.gameObject.GetComponent<CharacterStatusManager>().HP > 0) {
         if (transform.tag != hit.transform.tag) {
           AttackTarget = hit.transform.gameObject;
