@@ -7,13 +7,20 @@ using UniRx;
 public class CountDownCoroutineRx : MonoBehaviour
 {
 	public CharacterStatusManager player;
+	private System.IDisposable countDown;
 
 	// Use this for initialization
 	void Start ()
 	{
 		// Counts down from 30, logging each value once per second.
-		Observable.FromCoroutine<int>(observer => CountDownCoroutine(observer, 30, player))
+		countDown = Observable.FromCoroutine<int>(observer => CountDownCoroutine(observer, 30, player))
 			.Subscribe(count => Debug.Log(count));
+	}
+
+	// The countdown runs on UniRx's dispatcher, so it is stopped with this component.
+	void OnDestroy ()
+	{
+		if (countDown != null) countDown.Dispose ();
 	}
 
 	IEnumerator CountDownCoroutine(IObserver<int> observer, int startTime, CharacterStatusManager player)
